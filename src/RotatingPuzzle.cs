@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no state or behaviour; the puzzle logic lives in the door and lever classes.
+/// </summary>
+public class RotatingPuzzle : MonoBehaviour
+{
+}

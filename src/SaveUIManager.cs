@@ -1,0 +1,147 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+using com.alvaren.asftu;
+using InControl;
+
+/// <summary>
+/// Slides the save/load slot list in and out. Slot 0 is shown only for loading, so saving starts at
+/// slot 1.
+/// </summary>
+public class SaveUIManager : MonoBehaviour
+{
+    public SaveSlotBar[] slot;
+    private Image[] slotImage;
+    Color selectedColor = Color.cyan;
+    Color idleColor = Color.white;
+    private const float savePos = 30f;
+    private const float loadPos = 0f;
+    private const float initialPos = 300f;
+
+    public bool isActive = false;
+    public bool isSaving = false;
+    bool isSliding = false;
+    int value;
+
+    void Awake()
+    {
+        // Sets localPosition but reads the world x position.
+        transform.localPosition = new Vector2(transform.position.x, initialPos);
+        slotImage = new Image[slot.Length];
+        for (int i = 0; i < slot.Length; i++)
+        {
+            slotImage[i] = slot[i].GetComponent<Image>();
+        }
+        print("save object position now " + transform.position);
+    }
+
+    public void ShowSaveUI()
+    {
+        slot[0].gameObject.SetActive(false);
+        transform.DOMoveY(savePos, 1)
+            .SetEase(Ease.OutBack)
+            .OnComplete(() => Activate());
+    }
+
+    public void ShowLoadUI()
+    {
+        slot[0].gameObject.SetActive(true);
+        transform.DOMoveY(loadPos, 1)
+            .SetEase(Ease.OutBack)
+            .OnComplete(() => Activate());
+    }
+    void Activate()
+    {
+        isActive = true;
+        // The first slot that can be selected: 1 when saving, 0 when loading.
+        value = isSaving ? 1 : 0;
+        HighlightSlot(value);
+    }
+
+    void Update()
+    {
+        if (!isActive) return;
+        if (isSliding) return;
+        // The cast reads the control as pressed. There is no repeat delay, so a held direction
+        // moves one slot per frame.
+        if ((OneAxisInputControl)InputManager.instance.spacejoy.Up)
+        {
+            ChangeSlot(false);
+        }
+        else if ((OneAxisInputControl)InputManager.instance.spacejoy.Down)
+        {
+            ChangeSlot(true);
+        }
+    }
+
+    void ChangeSlot(bool isDown)
+    {
+        value += isDown ? 1 : -1;
+        if (isSaving)
+        {
+            // When saving the wrap skips slot 0. With 4 slots, down from 3 goes to 1 and up from 1
+            // goes to 3.
+            if (value >= slot.Length) value = 1;
+            else if (value <= 0) value = slot.Length - 1;
+        }
+        else
+        {
+            if (value >= slot.Length) value = 0;
+            else if (value < 0) value = slot.Length - 1;
+        }
+        HighlightSlot(value);
+
+    }
+
+    void HighlightSlot(int slotID)
+    {
+        foreach(Image i in slotImage)
+        {
+            i.color = idleColor;
+        }
+        slotImage[slotID].color = selectedColor;
+    }
+
+    void Confirm()
+    {
+        if (isSaving)
+        {
+            Save();
+        }
+        else
+        {
+            Load();
+        }
+
+    }
+
+    void Save()
+    {
+        string mapName = FindObjectOfType<MapInfo>()
+            .GetComponent<MapInfo>().MapName;
+        // The chapter integer from the flowchart is used as the index into CHAPTER_TITLE.
+        string chpDesc = AsftuStatic.CHAPTER_TITLE[GlobalFlowchart.GetFlowchart().GetIntegerVariable("General_Chapter")];
+        Fungus.FungusManager.Instance.SaveManager.AddSavePoint(mapName, chpDesc);
+        AsftuSaveManager.Instance.SaveSlot(value);
+        AsftuSaveManager.Instance.SaveMainData();
+        HideUI();
+    }
+
+    void Load()
+    {
+        // Starts hiding before the load so the slide begins before the slot load runs.
+        HideUI();
+        AsftuSaveManager.Instance.LoadSlot(value);
+    }
+
+    public void HideUI()
+    {
+        transform.DOMoveY(initialPos, 1)
+            .SetEase(Ease.OutBack);
+    }
+    void NotSlide()
+    {
+        isSliding = false;
+    }
+
+}
