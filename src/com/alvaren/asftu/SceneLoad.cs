@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using DG.Tweening;
 using System.Collections;
 using com.alvaren.asftu;
-using static com.alvaren.asftu.AsftuStatic;
+using static AsftuStatic;
 using FMODUnity;
 
 namespace com.alvaren.asftu

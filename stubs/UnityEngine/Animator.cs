@@ -1,0 +1,133 @@
+// Stand-in for the Unity engine (UnityEngine): Animator. Play(state) keeps the state name and
+// advances normalizedTime with time. The host gives clip lengths and an end-of-clip event
+// method per state (default 1 s, no event); the event is sent to the object when the clip
+// ends, as the engine's animation events are.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+
+    public struct AnimatorStateInfo
+    {
+        internal string stateName;
+        public float normalizedTime { get; internal set; }
+        public float length { get; internal set; }
+        public bool loop { get; internal set; }
+        public int shortNameHash => Animator.StringToHash(stateName ?? "");
+        public int fullPathHash => shortNameHash;
+        public bool IsName(string name) => stateName == name || "Base Layer." + stateName == name;
+    }
+
+    public class AnimationClip : Object
+    {
+        public float length = 1f;
+        public bool isLooping;
+    }
+
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips = new AnimationClip[0];
+    }
+
+    public class Animator : Behaviour
+    {
+        /// <summary>What the host tells about a state's clip.</summary>
+        public class Clip
+        {
+            public float length = 1f;
+            public string endEvent;
+            public bool loop;
+        }
+
+        public Dictionary<string, Clip> clips = new Dictionary<string, Clip>();
+        public RuntimeAnimatorController runtimeAnimatorController;
+        public AnimatorUpdateMode updateMode;
+        public float speed = 1f;
+
+        string state;
+        float normalizedTime;
+        string pendingState;
+        float pendingTime;
+        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+
+        /// <summary>Host: the clip of a state, its length and the method its end event calls.</summary>
+        public Animator SetClip(string stateName, float length, string endEvent = null, bool loop = false)
+        {
+            clips[stateName] = new Clip { length = length, endEvent = endEvent, loop = loop };
+            return this;
+        }
+
+        /// <summary>The state now playing, for the host's screen dump.</summary>
+        public string CurrentState => pendingState ?? state;
+
+        public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
+        public void Play(string stateName, int layer) => Play(stateName, layer, float.NegativeInfinity);
+
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            if (float.IsNegativeInfinity(normalizedTime))
+            {
+                if (CurrentState == stateName) return;
+                normalizedTime = 0f;
+            }
+            pendingState = stateName;
+            pendingTime = normalizedTime;
+        }
+
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) { }
+
+        Clip ClipOf(string s) => s != null && clips.TryGetValue(s, out var c) ? c : new Clip();
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            Clip c = ClipOf(state);
+            return new AnimatorStateInfo { stateName = state, normalizedTime = normalizedTime, length = c.length, loop = c.loop };
+        }
+
+        /// <summary>Applies a pending Play, then advances by deltaTime.</summary>
+        public void Update(float deltaTime)
+        {
+            if (pendingState != null)
+            {
+                state = pendingState;
+                normalizedTime = pendingTime;
+                pendingState = null;
+            }
+            if (state == null || deltaTime <= 0f) return;
+            Clip c = ClipOf(state);
+            float before = normalizedTime;
+            normalizedTime += deltaTime * speed / Math.Max(c.length, 0.0001f);
+            if (c.endEvent == null) return;
+            string playing = state;
+            if (c.loop)
+            {
+                for (int i = (int)Math.Floor(before) + 1; i <= Math.Floor(normalizedTime); i++)
+                {
+                    gameObject.SendMessage(c.endEvent, SendMessageOptions.DontRequireReceiver);
+                    if (state != playing || destroyed) break;
+                }
+            }
+            else if (before < 1f && normalizedTime >= 1f)
+            {
+                gameObject.SendMessage(c.endEvent, SendMessageOptions.DontRequireReceiver);
+            }
+        }
+
+        internal void Tick() => Update((updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime));
+
+        public void Rebind() { state = null; normalizedTime = 0f; }
+
+        public void SetBool(string name, bool value) => parameters[name] = value;
+        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && (bool)v;
+        public void SetTrigger(string name) => parameters[name] = true;
+        public void ResetTrigger(string name) => parameters.Remove(name);
+        public void SetFloat(string name, float value) => parameters[name] = value;
+        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) ? (float)v : 0f;
+        public void SetInteger(string name, int value) => parameters[name] = value;
+        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) ? (int)v : 0;
+
+        public static int StringToHash(string name) => name.GetHashCode();
+    }
+}

@@ -1,0 +1,77 @@
+// Stand-in for the Unity engine (UnityEngine.EventSystems): the pointer handler interfaces,
+// event data, UIBehaviour and the EventSystem that keeps the selected object. ExecuteEvents
+// lets the host send a pointer click to an object as the engine's input module would.
+using System;
+
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler { }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
+    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
+    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+        public GameObject selectedObject { get; set; }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton { Left, Right, Middle }
+
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public Vector2 position { get; set; }
+        public InputButton button { get; set; }
+        public GameObject pointerPress { get; set; }
+        public int clickCount { get; set; } = 1;
+    }
+
+    public class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Awake() { }
+        protected virtual void OnEnable() { }
+        protected virtual void Start() { }
+        protected virtual void OnDisable() { }
+        protected virtual void OnDestroy() { }
+        protected virtual void OnRectTransformDimensionsChange() { }
+        public virtual bool IsActive() => isActiveAndEnabled;
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        public static EventSystem current { get; set; }
+        public GameObject currentSelectedGameObject { get; private set; }
+        public bool sendNavigationEvents = true;
+
+        protected override void OnEnable() { current = this; }
+
+        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
+        public void SetSelectedGameObject(GameObject selected, BaseEventData data) => currentSelectedGameObject = selected;
+    }
+
+    public static class ExecuteEvents
+    {
+        /// <summary>Host: a pointer press and release on the object, as a mouse click would send.</summary>
+        public static void Click(GameObject target)
+        {
+            var data = new PointerEventData(EventSystem.current) { pointerPress = target };
+            Each<IPointerDownHandler>(target, h => h.OnPointerDown(data));
+            Each<IPointerUpHandler>(target, h => h.OnPointerUp(data));
+            Each<IPointerClickHandler>(target, h => h.OnPointerClick(data));
+        }
+
+        static void Each<T>(GameObject target, Action<T> call)
+        {
+            foreach (T h in target.GetComponents<T>())
+            {
+                if (!(h is Behaviour b) || b.isActiveAndEnabled) call(h);
+            }
+        }
+    }
+}
