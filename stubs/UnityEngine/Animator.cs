@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): Animator. Play(state) keeps the state name and
 // advances normalizedTime with time. The host gives clip lengths and an end-of-clip event
 // method per state (default 1 s, no event); the event is sent to the object when the clip
-// ends, as the engine's animation events are.
+// ends, as the engine's animation events are. Once any clip is given, only those states play.
 using System;
 using System.Collections.Generic;
 
@@ -65,8 +65,15 @@ namespace UnityEngine
         public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
         public void Play(string stateName, int layer) => Play(stateName, layer, float.NegativeInfinity);
 
+        /// <summary>When the host has given the animator's clips, a state it does not have is
+        /// not played (the engine warns that it could not be found).</summary>
         public void Play(string stateName, int layer, float normalizedTime)
         {
+            if (clips.Count > 0 && !clips.ContainsKey(stateName))
+            {
+                Debug.LogWarning($"Animator.GotoState: State could not be found: {stateName}");
+                return;
+            }
             if (float.IsNegativeInfinity(normalizedTime))
             {
                 if (CurrentState == stateName) return;

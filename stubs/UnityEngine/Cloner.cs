@@ -93,7 +93,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.Name == "attachedObject" || f.Name == "parentTransform" || f.Name == "childList" || f.Name == "instanceId") continue;
+                    if (f.DeclaringType == typeof(Behaviour) && f.Name != "enabledSelf" || f.Name == "attachedObject" || f.Name == "parentTransform" || f.Name == "childList") continue;
                     if (StandIn(t) || IsSerialized(f)) list.Add(f);
                 }
             }

@@ -109,6 +109,9 @@ namespace UnityEngine
             return sd != null && sd.isLoaded;
         }
 
+        /// <summary>Host: a root of the objects kept across scene loads, if any.</summary>
+        public static GameObject AnyPersistentRoot() => dontDestroyScene.roots.FirstOrDefault(r => !r.destroyed);
+
         internal static IEnumerable<GameObject> AllLiveRoots()
         {
             var scenes = new List<SceneData>(loadedScenes) { dontDestroyScene };

@@ -77,8 +77,17 @@ namespace UnityEngine
 
     public class Font : Object
     {
+        public Material material = new Material((Shader)null);
         public Font() { }
         public Font(string name) { this.name = name; }
+    }
+
+    /// <summary>World-space text drawn by a MeshRenderer on the same object.</summary>
+    public class TextMesh : Component
+    {
+        public string text = "";
+        public Font font;
+        public Color color = Color.white;
     }
 
     public class Renderer : Component
