@@ -22,8 +22,7 @@ namespace Example
         {
             Engine.Reset();
             if (dataDir != null) Application.persistentDataPath = dataDir;
-            Scenes.RegisterAll();
-            Prefabs.RegisterAll();
+            Build.RegisterAll();
         }
 
         /// <summary>Loads the Initializer scene, or the named one.</summary>

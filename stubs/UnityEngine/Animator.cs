@@ -33,12 +33,13 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        /// <summary>What the host tells about a state's clip.</summary>
+        /// <summary>What the host tells about a state's clip: its length, whether it loops, and
+        /// the methods its animation events call, at normalized times within the clip.</summary>
         public class Clip
         {
             public float length = 1f;
-            public string endEvent;
             public bool loop;
+            public List<KeyValuePair<float, string>> events = new List<KeyValuePair<float, string>>();
         }
 
         public Dictionary<string, Clip> clips = new Dictionary<string, Clip>();
@@ -55,7 +56,15 @@ namespace UnityEngine
         /// <summary>Host: the clip of a state, its length and the method its end event calls.</summary>
         public Animator SetClip(string stateName, float length, string endEvent = null, bool loop = false)
         {
-            clips[stateName] = new Clip { length = length, endEvent = endEvent, loop = loop };
+            clips[stateName] = new Clip { length = length, loop = loop };
+            return endEvent == null ? this : AddEvent(stateName, 1f, endEvent);
+        }
+
+        /// <summary>Host: an animation event of a state's clip at a normalized time (0 = start).</summary>
+        public Animator AddEvent(string stateName, float normalizedTime, string method)
+        {
+            if (!clips.ContainsKey(stateName)) clips[stateName] = new Clip();
+            clips[stateName].events.Add(new KeyValuePair<float, string>(normalizedTime, method));
             return this;
         }
 
@@ -106,19 +115,18 @@ namespace UnityEngine
             Clip c = ClipOf(state);
             float before = normalizedTime;
             normalizedTime += deltaTime * speed / Math.Max(c.length, 0.0001f);
-            if (c.endEvent == null) return;
+            // Each event fires when its time is passed: [before, after) in clip cycles.
             string playing = state;
-            if (c.loop)
+            int lastCycle = c.loop ? (int)Math.Floor(normalizedTime) : 0;
+            for (int cycle = c.loop ? (int)Math.Floor(before) : 0; cycle <= lastCycle; cycle++)
             {
-                for (int i = (int)Math.Floor(before) + 1; i <= Math.Floor(normalizedTime); i++)
+                foreach (var e in c.events.ToArray())
                 {
-                    gameObject.SendMessage(c.endEvent, SendMessageOptions.DontRequireReceiver);
-                    if (state != playing || destroyed) break;
+                    float t = cycle + e.Key;
+                    if (t < before || t >= normalizedTime) continue;
+                    gameObject.SendMessage(e.Value, SendMessageOptions.DontRequireReceiver);
+                    if (state != playing || destroyed || pendingState != null) return;
                 }
-            }
-            else if (before < 1f && normalizedTime >= 1f)
-            {
-                gameObject.SendMessage(c.endEvent, SendMessageOptions.DontRequireReceiver);
             }
         }
 

@@ -34,9 +34,18 @@ namespace UnityEngine
         public static object FromJson(string json, Type type)
         {
             if (string.IsNullOrEmpty(json)) return null;
-            object target = type.IsValueType ? Activator.CreateInstance(type) : Activator.CreateInstance(type, true);
             using var doc = JsonDocument.Parse(json);
-            return ReadInto(doc.RootElement, target);
+            return ReadInto(doc.RootElement, Create(type));
+        }
+
+        /// <summary>Like the engine, a type without a parameterless constructor is made without one.</summary>
+        static object Create(Type type)
+        {
+            if (type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+            {
+                return Activator.CreateInstance(type, true);
+            }
+            return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
         }
 
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
@@ -152,8 +161,7 @@ namespace UnityEngine
                 foreach (object item in items) list.Add(item);
                 return list;
             }
-            object target = existing ?? (type.IsValueType ? Activator.CreateInstance(type) : Activator.CreateInstance(type, true));
-            return ReadInto(v, target);
+            return ReadInto(v, existing ?? Create(type));
         }
     }
 }

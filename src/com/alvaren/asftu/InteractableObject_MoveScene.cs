@@ -1,4 +1,5 @@
 using UnityEngine;
+using NodeEditorFramework.Standard;
 
 namespace com.alvaren.asftu
 {

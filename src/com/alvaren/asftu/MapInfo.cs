@@ -2,6 +2,7 @@ using System.Collections;
 using UnityEngine;
 using com.alvaren.asftu;
 using FMODUnity;
+using NodeEditorFramework.Standard;
 
 namespace com.alvaren.asftu
 {

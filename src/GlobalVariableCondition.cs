@@ -1,0 +1,3 @@
+/// <summary>Global variable condition of an EventChapter.</summary>
+[System.Serializable]
+public class GlobalVariableCondition { }

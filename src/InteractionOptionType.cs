@@ -1,0 +1,1 @@
+public enum InteractionOptionType { None, Talk, SpaceDive, Dive, Item }

@@ -1,0 +1,1 @@
+public enum LocalizationKey { MenuLoad_Empty }

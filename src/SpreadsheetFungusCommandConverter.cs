@@ -1,0 +1,7 @@
+/// <summary>
+/// A Fungus command that can be filled from a spreadsheet row.
+/// </summary>
+public interface SpreadsheetFungusCommandConverter
+{
+    void ConvertFrom(SpreadSheetFungusCommand command);
+}
