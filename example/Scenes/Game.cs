@@ -13,7 +13,7 @@ namespace Example
         [Scene("LoadingScene")]
         static void LoadingScene()
         {
-            Obj("Loading");
+            SpriteObj("LoadingScreen", null, "loadingScreen");
         }
 
         public static MapInfo Map(string name, float minX, float maxX, string bgm = "", string ambience = "", bool showAtma = true, bool weather = true)
@@ -85,7 +85,15 @@ namespace Example
             SpriteObj("Ground", root.transform, "baseCampGround", 0, -1.6f);
             Door("ClassroomDoor", root.transform, 4, "Classroom", "FromBaseCamp", InteractableObject_MoveScene.direct.LEFT);
             Obj("FromClassroom", root.transform, 3.3f, -1.02f);
-            Arrivals(root.transform, "MainMenu", "Classroom", "Initializer", "UnboundMode");
+            Flowchart flowchart = Arrivals(root.transform, "MainMenu", "Classroom", "Initializer", "UnboundMode");
+            flowchart.AddBlock("GoToClassroom", "GoToClassroom").AddCommand<MoveSceneFungus>().sceneLoadSetting = new SceneLoad.SceneLoadSetting
+            {
+                sceneName = "Classroom",
+                moveToObjectName = "FromBaseCamp",
+                fadeType = SceneLoad.SceneLoadFadeType.Fade,
+            };
+            flowchart.AddBlock("ShowBorder", "ShowBorder").AddCommand<SetBorderVisibility>();
+            flowchart.AddBlock("HideBorder", "HideBorder").AddCommand<SetBorderVisibility>().Set("visible", false);
         }
 
         [Scene("Classroom")]
@@ -95,7 +103,15 @@ namespace Example
             Map("Classroom", -3, 3, "event:/BGM/School", "event:/AMBN/School").transform.SetParent(root.transform);
             Door("BaseCampDoor", root.transform, -2.5f, "BaseCamp", "FromClassroom", InteractableObject_MoveScene.direct.RIGHT);
             Obj("FromBaseCamp", root.transform, -1.8f, -1.02f);
-            Arrivals(root.transform, "BaseCamp");
+            Arrivals(root.transform, "BaseCamp").AddBlock("SaveHere", "SaveHere").AddCommand<SaveCommand>().Set("index", 1);
+            // A contact trigger where the player stands in BaseCamp's doorway, to show that the
+            // player's collider is off while the scenes swap.
+            GameObject trap = Obj("DoorwayTrap", root.transform, 4, -1.02f);
+            trap.Add<BoxCollider2D>();
+            trap.Add<InteractableObject_FungusMessage>(t => t.Set("fungusMessage", "Trap").spriteRenderer = trap.Add<SpriteRenderer>());
+            var trapSound = root.GetComponentInChildren<Flowchart>().AddBlock("Trap", "Trap").AddCommand<FungusFMODPlay>();
+            trapSound.eventAudio = "event:/SFX/Trap";
+            trapSound.typeFMOD = FungusFMODPlay.tipe.SFX;
         }
 
         [Scene("UnboundMode")]
@@ -103,6 +119,7 @@ namespace Example
         {
             GameObject root = Obj("UnboundRoot");
             Map("UnboundMode", -2, 2, "event:/BGM/Unbound", "", true, false).transform.SetParent(root.transform);
+            SpriteObj("UnboundSky", root.transform, "unboundSky", 0, 1);
         }
     }
 }

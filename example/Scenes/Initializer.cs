@@ -54,8 +54,8 @@ namespace Example
             cam.Add<AudioSource>(a => a.clip = AudioClip.Placeholder("ambience"));
             cam.Add<UnityEngine.U2D.PixelPerfectCamera>();
             var eyes = Obj("Transition", cam.transform, 0, 0);
-            var top = Obj("EyeTop", eyes.transform, 0, 3);
-            var bottom = Obj("EyeBottom", eyes.transform, 0, -3);
+            var top = SpriteObj("EyeTop", eyes.transform, "eyelid", 0, 4.2f);
+            var bottom = SpriteObj("EyeBottom", eyes.transform, "eyelid", 0, -4.2f);
             cam.Add<DynamicCamera>(d =>
             {
                 d.dialogueFader = SpriteObj("DialogueFader", cam.transform, "fader", 0, 0);
