@@ -168,7 +168,8 @@ namespace UnityEngine
         {
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                if (req.m_Type0 != null && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
+                // A required type that is no component (libraryEavesdrop names AudioClip) adds nothing.
+                if (req.m_Type0 != null && typeof(Component).IsAssignableFrom(req.m_Type0) && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             }
             if (type == typeof(RectTransform))
             {

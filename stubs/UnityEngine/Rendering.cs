@@ -208,11 +208,12 @@ namespace UnityEngine
         public bool isStopped => !playing;
 
         public void Play() { playing = true; paused = false; }
-        public void Play(bool withChildren) => Play();
+        public void Play(bool withChildren) { foreach (var p in Family(withChildren)) p.Play(); }
         public void Pause() { paused = true; }
-        public void Pause(bool withChildren) => Pause();
+        public void Pause(bool withChildren) { foreach (var p in Family(withChildren)) p.Pause(); }
         public void Stop() { playing = false; paused = false; }
-        public void Stop(bool withChildren) => Stop();
+        public void Stop(bool withChildren) { foreach (var p in Family(withChildren)) p.Stop(); }
+        ParticleSystem[] Family(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
         public void Clear() { }
         public void Emit(int count) { emittedCount += count; }
     }
