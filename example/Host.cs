@@ -109,7 +109,7 @@ namespace Example
             if (probe != null) yield return probe.scene;
         }
 
-        /// <summary>Calls a public method of a component on the named object, as the scene's own
+        /// <summary>Calls a public method (static ones included) of a component on the named object, as the scene's own
         /// event wiring would.</summary>
         public void Call(string target, params string[] args)
         {
@@ -118,7 +118,7 @@ namespace Example
             string method = target.Substring(dot + 1);
             foreach (Component c in go.GetComponents<Component>())
             {
-                MethodInfo m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                MethodInfo m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
                     .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
                 if (m == null) continue;
                 object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();

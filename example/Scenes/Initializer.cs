@@ -101,6 +101,7 @@ namespace Example
             Notifications();
             Weather();
             Expo();
+            Obj("Readout").Add<Readout>();
         }
 
         static void Notifications()
