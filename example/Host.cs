@@ -132,6 +132,8 @@ namespace Example
         {
             if (type.IsEnum) return Enum.Parse(type, text);
             if (type == typeof(string)) return text;
+            // An asset argument names the asset, as an event's object argument would point at it.
+            if (typeof(UnityEngine.Object).IsAssignableFrom(type)) return Resources.Load(text, type);
             return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
 
@@ -164,6 +166,8 @@ namespace Example
             if (text != null && text.enabled) return text.text;
             var tmp = go.GetComponent<TMPro.TMP_Text>();
             if (tmp != null && tmp.enabled) return tmp.text;
+            var mesh = go.GetComponent<TextMesh>();
+            if (mesh != null) return mesh.text;
             return null;
         }
 
