@@ -2,11 +2,12 @@
 // Event instances and buses are handles (structs) onto state that they keep: playing or
 // stopped, paused, volume, parameter values, 3D position. Starting, stopping, pausing and
 // resuming an event, and changing a bus volume, are said through Debug.Log:
-//   FMOD start <path> / FMOD stop <path> (<STOP_MODE>) / FMOD pause <path> / FMOD resume <path>
+//   FMOD start <path> [<parameter>=<value>...] / FMOD stop <path> (<STOP_MODE>) / FMOD pause <path> / FMOD resume <path>
 //   FMOD bus <path> volume <v>
 // A default handle (never created) is invalid: its calls do nothing and return an error.
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 
 namespace FMOD
@@ -54,7 +55,8 @@ namespace FMOD.Studio
         public RESULT start() => Do(s =>
         {
             s.state = PLAYBACK_STATE.PLAYING;
-            Debug.Log("FMOD start " + s.path);
+            Debug.Log("FMOD start " + s.path + string.Concat(s.parameters.Where(p => p.Key != "")
+                .Select(p => " " + p.Key + "=" + p.Value.ToString("0.###", CultureInfo.InvariantCulture))));
         });
 
         public RESULT stop(STOP_MODE mode) => Do(s =>

@@ -66,7 +66,9 @@ namespace UnityEngine
             }
 
             Physics2D.Step(Time.deltaTime);
-            foreach (MonoBehaviour mb in all) if (mb.started && Runs(mb)) Send(mb, "Update");
+            // As the engine does, a behaviour enabled during this Update pass gets its first
+            // Update next frame.
+            foreach (MonoBehaviour mb in all.FindAll(m => m.started && Runs(m))) if (Runs(mb)) Send(mb, "Update");
             Ticks?.Invoke();
             RunCoroutines();
             foreach (Animator a in LiveComponents<Animator>()) if (a.isActiveAndEnabled) a.Tick();
