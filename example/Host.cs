@@ -135,8 +135,9 @@ namespace Example
             return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>Each active object that has text or a sprite: its text, sprite name and
-        /// position.</summary>
+        /// <summary>Each active object that has text, a sprite or a camera: its text, sprite name,
+        /// position, then a tint other than white, a flip, the animator state or
+        /// sprite clip playing and the camera size.</summary>
         public static string Show()
         {
             var lines = new List<string> { "--- screen ---" };
@@ -148,14 +149,30 @@ namespace Example
                     {
                         string text = TextOf(t.gameObject);
                         string sprite = SpriteOf(t.gameObject);
-                        if (text == null && sprite == null) continue;
+                        var cam = t.GetComponent<Camera>();
+                        if (text == null && sprite == null && cam == null) continue;
                         Vector3 p = t.position;
                         lines.Add($"{t.name}: " + (text != null ? $"\"{text}\" " : "") + (sprite != null ? $"[{sprite}] " : "")
-                            + string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", p.x, p.y));
+                            + string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", p.x, p.y) + Extra(t.gameObject, cam));
                     }
                 }
             }
             return string.Join(Environment.NewLine, lines);
+        }
+
+        static string Extra(GameObject go, Camera cam)
+        {
+            var sr = go.GetComponent<SpriteRenderer>();
+            var image = go.GetComponent<UnityEngine.UI.Image>();
+            Color c = sr != null ? sr.color : image != null ? image.color : Color.white;
+            string s = c == Color.white ? "" : " #" + string.Concat(new[] { c.r, c.g, c.b, c.a }.Select(v => ((int)Math.Round(v * 255)).ToString("X2")));
+            if (sr != null && sr.flipX) s += " flipX";
+            var anim = go.GetComponent<Animator>();
+            if (anim != null && anim.CurrentState != null) s += $" <{anim.CurrentState}>";
+            var tk = go.GetComponent<tk2dSpriteAnimator>();
+            if (tk != null && tk.Playing) s += $" <clip {tk.CurrentClipId}>";
+            if (cam != null) s += string.Format(CultureInfo.InvariantCulture, " size {0:0.##}", cam.orthographicSize);
+            return s;
         }
 
         static string TextOf(GameObject go)
