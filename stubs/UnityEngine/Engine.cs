@@ -66,7 +66,10 @@ namespace UnityEngine
             }
 
             Physics2D.Step(Time.deltaTime);
-            foreach (MonoBehaviour mb in all) if (mb.started && Runs(mb)) Send(mb, "Update");
+            // As in the engine, a behaviour switched on during this Update pass gets its first
+            // Update next frame (its LateUpdate still comes this frame).
+            var updating = all.Where(mb => mb.started && Runs(mb)).ToList();
+            foreach (MonoBehaviour mb in updating) if (Runs(mb)) Send(mb, "Update");
             Ticks?.Invoke();
             RunCoroutines();
             foreach (Animator a in LiveComponents<Animator>()) if (a.isActiveAndEnabled) a.Tick();
