@@ -238,7 +238,7 @@ public class PauseMenuChildSettings : PauseMenuChildVerticalList
         LocalizationManager.SetActiveLanguage(index);
         // Reopening without reset redraws every localized label in the new language and keeps the
         // focused row.
-        OpenOverride(false);
+        Open(false);
     }
 
     void RefreshLanguageValue()

@@ -86,6 +86,7 @@ namespace Example
             Door("ClassroomDoor", root.transform, 4, "Classroom", "FromBaseCamp", InteractableObject_MoveScene.direct.LEFT);
             Obj("FromClassroom", root.transform, 3.3f, -1.02f);
             Arrivals(root.transform, "MainMenu", "Classroom", "Initializer", "UnboundMode");
+            CampBlocks.Build(root.transform);
         }
 
         [Scene("Classroom")]

@@ -27,11 +27,13 @@ namespace Example
             return cursor;
         }
 
-        /// <summary>A menu option: its label on the same object and a cursor beside it.</summary>
-        static T Option<T>(string name, Transform parent, string label, float y) where T : PauseMenuButtonUI
+        /// <summary>A menu option: its label on the same object (localized when a term is given)
+        /// and a cursor beside it.</summary>
+        static T Option<T>(string name, Transform parent, string label, float y, string term = null) where T : PauseMenuButtonUI
         {
             GameObject go = Ui(name, parent, 0, y);
             go.Add<TMPro.TextMeshProUGUI>(t => t.text = label);
+            if (term != null) go.Add<LocalizedTextMeshProUGUI>(l => l.key = term);
             var option = go.Add<T>();
             option.menuCursor = Cursor(go.transform);
             return option;
@@ -44,28 +46,29 @@ namespace Example
             GameObject container = Ui("PauseContainer", root.transform);
             var main = Ui("PauseMain", container.transform).Add<PauseMenuChildMain>(m =>
             {
-                m.resumeOption = Option<PauseMenuButtonUI>("Resume", m.transform, "Resume", 100);
+                m.resumeOption = Option<PauseMenuButtonUI>("Resume", m.transform, "Resume", 100, "Global/resume");
                 m.saveOption = Option<PauseMenuButtonUI>("Save", m.transform, "Save", 60);
                 m.loadOption = Option<PauseMenuButtonUI>("Load", m.transform, "Load", 20);
-                m.settingsOption = Option<PauseMenuButtonUI>("Settings", m.transform, "Settings", -20);
+                m.settingsOption = Option<PauseMenuButtonUI>("Settings", m.transform, "Settings", -20, "Global/settings");
                 m.historyOption = Option<PauseMenuButtonUI>("History", m.transform, "History", -60);
-                m.mainMenuOption = Option<PauseMenuButtonUI>("MainMenu", m.transform, "Main Menu", -100);
-                m.exitOption = Option<PauseMenuButtonUI>("Exit", m.transform, "Exit", -140);
+                m.mainMenuOption = Option<PauseMenuButtonUI>("MainMenu", m.transform, "Main Menu", -100, "Global/mainMenu");
+                m.exitOption = Option<PauseMenuButtonUI>("Exit", m.transform, "Exit", -140, "Global/exit");
             });
             var settings = Ui("PauseSettings", container.transform).Add<PauseMenuChildSettings>(s =>
             {
+                // Each value sits on its option's row, so a hidden option hides its value too.
                 s.languageOption = SettingsOption("Language", s.transform, 100);
-                s.languageValueOption = Tmp("LanguageValue", s.transform, "", 200, 100);
+                s.languageValueOption = Tmp("LanguageValue", s.languageOption.transform, "", 200);
                 s.resolutionOption = SettingsOption("Resolution", s.transform, 60);
-                s.resolutionValueOption = Tmp("ResolutionValue", s.transform, "", 200, 60);
+                s.resolutionValueOption = Tmp("ResolutionValue", s.resolutionOption.transform, "", 200);
                 s.displayOption = SettingsOption("Display", s.transform, 20);
-                s.displayValueOption = Tmp("DisplayValue", s.transform, "", 200, 20);
+                s.displayValueOption = Tmp("DisplayValue", s.displayOption.transform, "", 200);
                 s.soundOption = SettingsOption("Sound", s.transform, -20);
-                s.soundBarOption = Img("SoundBar", s.transform, "bar", 200, -20);
+                s.soundBarOption = Img("SoundBar", s.soundOption.transform, "bar", 200);
                 s.musicOption = SettingsOption("Music", s.transform, -60);
-                s.musicBarOption = Img("MusicBar", s.transform, "bar", 200, -60);
+                s.musicBarOption = Img("MusicBar", s.musicOption.transform, "bar", 200);
                 s.rumbleOption = SettingsOption("Rumble", s.transform, -100);
-                s.rumbleOptionOption = Tmp("RumbleValue", s.transform, "", 200, -100);
+                s.rumbleOptionOption = Tmp("RumbleValue", s.rumbleOption.transform, "", 200);
                 s.defaultOption = Option<PauseMenuButtonUI>("Default", s.transform, "Default", -140);
             });
             var saveLoad = Ui("PauseSaveLoad", container.transform).Add<PauseMenuChildSaveLoad>(s =>
@@ -74,8 +77,11 @@ namespace Example
                 s.saveSlotContainer = (RectTransform)Ui("SaveSlots", s.transform).transform;
                 s.numberOfSlotCanBeShown = 2;
                 s.scrollbar = Ui("SaveScrollbar", s.transform, 300, 0).Add<Scrollbar>();
-                s.saveLoadButton = Option<PauseMenuButtonUI>("SaveLoadButton", s.transform, "Save", 0);
-                s.deleteButton = Option<PauseMenuButtonUI>("DeleteButton", s.transform, "Delete", -40);
+                s.scrollbar.onValueChanged.AddListener(_ => s.ScrollBarValueChanged());
+                // The pair beside the chosen slot shares one parent, shown and hidden together.
+                var options = Ui("SlotOptions", s.transform, 250, 0).transform;
+                s.saveLoadButton = Option<PauseMenuButtonUI>("SaveLoadButton", options, "Save", 0);
+                s.deleteButton = Option<PauseMenuButtonUI>("DeleteButton", options, "Delete", -40);
             });
             var history = Ui("PauseHistory", container.transform).Add<PauseMenuChildHistory>(h =>
             {
@@ -83,6 +89,7 @@ namespace Example
                 h.logDialogMask = (RectTransform)Ui("LogMask", h.transform).transform;
                 h.logDialogMask.sizeDelta = new Vector2(600, 400);
                 h.logDialogBoxContainer = (RectTransform)Ui("LogContainer", h.logDialogMask).transform;
+                h.logDialogBoxContainer.sizeDelta = new Vector2(600, 3500);
                 h.logDialogBoxPrefab = Resources.Load<GameObject>("UI/LogDialogBox");
                 h.scrollbar = Ui("HistoryScrollbar", h.transform, 300, 0).Add<Scrollbar>();
             });
@@ -94,6 +101,7 @@ namespace Example
                 p.button2 = Ui("PopupButton2", p.transform, 60, -40).Add<Button>();
                 Tmp("Label", p.button2.transform);
                 p.cursor = Cursor(p.transform);
+                p.cursor.transform.localPosition = new Vector3(-60, -70, 0);
             });
             popup.gameObject.SetActive(false);
             root.Add<PauseMenu>(p =>
@@ -113,7 +121,7 @@ namespace Example
 
         static PauseMenuButtonSettingsUI SettingsOption(string name, Transform parent, float y)
         {
-            var option = Option<PauseMenuButtonSettingsUI>(name, parent, name, y);
+            var option = Option<PauseMenuButtonSettingsUI>(name, parent, name, y, "Global/" + name.ToLowerInvariant());
             option.highlightArrow = Img("HighlightArrow", option.transform, "highlightArrow", 150, 0).gameObject;
             return option;
         }
@@ -160,17 +168,19 @@ namespace Example
             var selections = (RectTransform)Ui("MenuSelections", main, 0, 220).transform;
             var topLegends = Ui("TopLegends", main, 0, 260);
             topLegends.Add<CanvasGroup>();
+            // The buttons slide on their own x (from -30 to 0) as they appear, so each one's place
+            // in the row is carried by its icon.
             BookMenuSelectionButton Section(string name, float x, BookMenuSection section)
             {
-                GameObject go = Ui(name + "Button", selections, x, 0);
+                GameObject go = Ui(name + "Button", selections);
                 go.Add<Button>();
                 return go.Add<BookMenuSelectionButton>(b =>
                 {
-                    b.icon = Img("Icon", go.transform, name + "Icon");
+                    b.icon = Img("Icon", go.transform, name + "Icon", x);
                     b.selectedIcon = Art(name + "IconSelected");
                     b.deselectedIcon = Art(name + "Icon");
                     b.targetSection = section;
-                    b.Set("newIcon", Img("NewIcon", go.transform, "newIcon").Hide());
+                    b.Set("newIcon", Img("NewIcon", go.transform, "newIcon", x, 20).Hide());
                 });
             }
             BookMenuSection Plain(string name)
