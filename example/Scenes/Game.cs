@@ -94,6 +94,7 @@ namespace Example
             };
             flowchart.AddBlock("ShowBorder", "ShowBorder").AddCommand<SetBorderVisibility>();
             flowchart.AddBlock("HideBorder", "HideBorder").AddCommand<SetBorderVisibility>().Set("visible", false);
+            CampBlocks.Build(root.transform);
         }
 
         [Scene("Classroom")]
