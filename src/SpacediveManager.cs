@@ -13,6 +13,7 @@ public class SpacediveManager : MonoBehaviour
     void Awake()
     {
         Instance = this;
+        DontDestroyOnLoad(gameObject);
     }
 
     public void StartSpacedive(NPCController npc, string scene, LoadSceneMode mode)

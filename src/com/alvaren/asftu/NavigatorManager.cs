@@ -27,6 +27,7 @@ namespace com.alvaren.asftu
         void Awake()
         {
             Instance = this;
+            DontDestroyOnLoad(gameObject);
         }
 
         /// <summary>Forgets the rooms and hides the navigators, before a scene is left.</summary>
