@@ -13,7 +13,7 @@ public class MapReader : MonoBehaviour
 
     private void Start()
     {
-        Debug.Log(GetShortestPath(startRoom, targetRoom));
+        Debug.Log(string.Join(" > ", GetShortestPath(startRoom, targetRoom).ConvertAll(g => g.body.name + "/" + g.name)));
     }
 
     public List<GateConnectionKnob> GetShortestPath(RoomNode start, RoomNode target)
