@@ -135,8 +135,8 @@ namespace Example
             return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>Each active object that has text or a sprite: its text, sprite name and
-        /// position.</summary>
+        /// <summary>Each active object that has text or a sprite: its text, sprite name, position
+        /// and looks.</summary>
         public static string Show()
         {
             var lines = new List<string> { "--- screen ---" };
@@ -151,11 +151,20 @@ namespace Example
                         if (text == null && sprite == null) continue;
                         Vector3 p = t.position;
                         lines.Add($"{t.name}: " + (text != null ? $"\"{text}\" " : "") + (sprite != null ? $"[{sprite}] " : "")
-                            + string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", p.x, p.y));
+                            + string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", p.x, p.y) + Looks(t.gameObject));
                     }
                 }
             }
             return string.Join(Environment.NewLine, lines);
+        }
+
+        /// <summary>How a sprite is drawn, when not plainly: flipped, see-through, its animation state.</summary>
+        static string Looks(GameObject go)
+        {
+            var sr = go.GetComponent<SpriteRenderer>();
+            var anim = go.GetComponent<Animator>();
+            string looks = sr == null ? "" : (sr.flipX ? " flipX" : "") + (sr.color.a < 1 ? string.Format(CultureInfo.InvariantCulture, " alpha {0:0.##}", sr.color.a) : "");
+            return looks + (anim != null && anim.CurrentState != null ? " <" + anim.CurrentState + ">" : "");
         }
 
         static string TextOf(GameObject go)

@@ -122,9 +122,11 @@ namespace Example
             var ground = new List<Animator>();
             for (int i = 0; i < 2; i++)
             {
-                rain.Add(SpriteObj("Rain" + i, root.transform, "rain").gameObject.Add<Animator>());
-                ground.Add(SpriteObj("RainGround" + i, root.transform, "rainGround").gameObject.Add<Animator>());
+                rain.Add(SpriteObj("Rain" + i, root.transform, "rain").gameObject.Add<Animator>().SetClip("rainNormal", 0.5f, null, true).SetClip("rainHeavy", 0.3f, null, true));
+                ground.Add(SpriteObj("RainGround" + i, root.transform, "rainGround").gameObject.Add<Animator>().SetClip("rainNormal", 0.5f, null, true).SetClip("rainHeavy", 0.3f, null, true));
             }
+            Transform birds = Obj("Birds", root.transform, 0, 1.5f).transform;
+            for (int i = 0; i < 2; i++) SpriteObj("Bird" + i, birds, "bird", i * 3, i * 0.3f).gameObject.Add<HorizontalMovingObject>().Set("speed", 0.4f);
             Transform clouds = Obj("Clouds", root.transform).transform;
             root.Add<WeatherManager>(w =>
             {
@@ -138,7 +140,7 @@ namespace Example
                 w.cloudManagerRain = CloudManagerObj("CloudManagerRain", clouds, "cloudRain");
                 w.cloudRain1 = SpriteObj("CloudRain1", root.transform, "cloudRainBig", 0, 2);
                 w.cloudRain2 = SpriteObj("CloudRain2", root.transform, "cloudRainBig", 0, 2.5f);
-                w.Set("birdContainer", SpriteObj("Birds", root.transform, "birds", 0, 1.5f).transform);
+                w.Set("birdContainer", birds);
                 w.RainAmbience = "event:/AMBN/Rain";
                 w.flashSpriteRenderer = SpriteObj("Flash", root.transform, "flash");
                 w.flashSpriteRenderer.color = new Color(1, 1, 1, 0);
