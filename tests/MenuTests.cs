@@ -145,7 +145,7 @@ namespace Tests
             // Loaded: back in BaseCamp with the weather variable as saved (no rain).
             Assert.Contains("ClassroomDoor", s[5]);
             Assert.DoesNotContain("CloudRain1", s[5]);
-            Assert.Contains("Birds: [birds]", s[5]);
+            Assert.Contains("Bird0: [bird]", s[5]);
             Assert.Equal(2, Lines(s[6], "Empty: \"Empty\"").Length);
             Assert.Single(Regex.Matches(output, "SAVE  1"));
             Assert.DoesNotContain("Exception", output);
