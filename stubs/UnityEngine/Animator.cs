@@ -39,7 +39,7 @@ namespace UnityEngine
         {
             public float length = 1f;
             public bool loop;
-            public List<KeyValuePair<float, string>> events = new List<KeyValuePair<float, string>>();
+            public List<(float time, string method, object arg)> events = new List<(float, string, object)>();
         }
 
         public Dictionary<string, Clip> clips = new Dictionary<string, Clip>();
@@ -60,11 +60,12 @@ namespace UnityEngine
             return endEvent == null ? this : AddEvent(stateName, 1f, endEvent);
         }
 
-        /// <summary>Host: an animation event of a state's clip at a normalized time (0 = start).</summary>
-        public Animator AddEvent(string stateName, float normalizedTime, string method)
+        /// <summary>Host: an animation event of a state's clip at a normalized time (0 = start),
+        /// with the parameter the event passes, if any.</summary>
+        public Animator AddEvent(string stateName, float normalizedTime, string method, object arg = null)
         {
             if (!clips.ContainsKey(stateName)) clips[stateName] = new Clip();
-            clips[stateName].events.Add(new KeyValuePair<float, string>(normalizedTime, method));
+            clips[stateName].events.Add((normalizedTime, method, arg));
             return this;
         }
 
@@ -122,9 +123,9 @@ namespace UnityEngine
             {
                 foreach (var e in c.events.ToArray())
                 {
-                    float t = cycle + e.Key;
+                    float t = cycle + e.time;
                     if (t < before || t >= normalizedTime) continue;
-                    gameObject.SendMessage(e.Value, SendMessageOptions.DontRequireReceiver);
+                    gameObject.SendMessage(e.method, e.arg, SendMessageOptions.DontRequireReceiver);
                     if (state != playing || destroyed || pendingState != null) return;
                 }
             }
