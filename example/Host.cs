@@ -110,7 +110,7 @@ namespace Example
         }
 
         /// <summary>Calls a public method of a component on the named object, as the scene's own
-        /// event wiring would.</summary>
+        /// event wiring would; a returned value is printed.</summary>
         public void Call(string target, params string[] args)
         {
             int dot = target.LastIndexOf('.');
@@ -122,7 +122,8 @@ namespace Example
                     .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
                 if (m == null) continue;
                 object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
-                m.Invoke(c, values);
+                object result = m.Invoke(c, values);
+                if (m.ReturnType != typeof(void)) Debug.Log($"{string.Join(" ", args.Prepend(target))}: {result}");
                 return;
             }
             throw new ArgumentException($"no public method {method} with {args.Length} arguments on {go.name}");
@@ -136,7 +137,7 @@ namespace Example
         }
 
         /// <summary>Each active object that has text or a sprite: its text, sprite name and
-        /// position.</summary>
+        /// position, and the extras below.</summary>
         public static string Show()
         {
             var lines = new List<string> { "--- screen ---" };
@@ -151,11 +152,31 @@ namespace Example
                         if (text == null && sprite == null) continue;
                         Vector3 p = t.position;
                         lines.Add($"{t.name}: " + (text != null ? $"\"{text}\" " : "") + (sprite != null ? $"[{sprite}] " : "")
-                            + string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", p.x, p.y));
+                            + string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", p.x, p.y) + Extras(t));
                     }
                 }
             }
             return string.Join(Environment.NewLine, lines);
+        }
+
+        /// <summary>What else shows: the animator state, a scale or rotation, a fade, a fill.</summary>
+        static string Extras(Transform t)
+        {
+            string F(float v) => v.ToString("0.##", CultureInfo.InvariantCulture);
+            string s = "";
+            var anim = t.GetComponent<Animator>();
+            if (anim != null && anim.CurrentState != null) s += $" <{anim.CurrentState}>";
+            Vector3 k = t.localScale, r = t.eulerAngles;
+            float R(float v) => (float)Math.Round(v, 2) % 360f;
+            if (k != Vector3.one) s += $" scale ({F(k.x)}, {F(k.y)})";
+            if (R(r.x) != 0 || R(r.y) != 0 || R(r.z) != 0) s += $" rot ({F(R(r.x))}, {F(R(r.y))}, {F(R(r.z))})";
+            var graphic = t.GetComponent<UnityEngine.UI.Graphic>();
+            var sr = t.GetComponent<SpriteRenderer>();
+            float a = graphic != null ? graphic.color.a : sr != null ? sr.color.a : 1f;
+            if (a < 1f) s += $" a={F(a)}";
+            var image = graphic as UnityEngine.UI.Image;
+            if (image != null && image.fillAmount < 1f) s += $" fill {F(image.fillAmount)}";
+            return s;
         }
 
         static string TextOf(GameObject go)
