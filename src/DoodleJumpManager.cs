@@ -4,4 +4,6 @@ using UnityEngine;
 public class DoodleJumpManager : MonoBehaviour
 {
     public bool gameStarted;
+
+    public void StartGame() { gameStarted = true; }
 }
