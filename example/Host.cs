@@ -109,8 +109,8 @@ namespace Example
             if (probe != null) yield return probe.scene;
         }
 
-        /// <summary>Calls a public method (static ones included) of a component on the named object, as the scene's own
-        /// event wiring would.</summary>
+        /// <summary>Calls a public method (static ones included) of a component on the named
+        /// object, as the scene's own event wiring would; a returned value is printed.</summary>
         public void Call(string target, params string[] args)
         {
             int dot = target.LastIndexOf('.');
@@ -122,7 +122,8 @@ namespace Example
                     .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
                 if (m == null) continue;
                 object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
-                m.Invoke(c, values);
+                object result = m.Invoke(c, values);
+                if (m.ReturnType != typeof(void)) Debug.Log($"{string.Join(" ", args.Prepend(target))}: {result}");
                 return;
             }
             throw new ArgumentException($"no public method {method} with {args.Length} arguments on {go.name}");
@@ -138,8 +139,7 @@ namespace Example
         }
 
         /// <summary>Each active object that has text, a sprite or a camera: its text, sprite name,
-        /// position, then a tint other than white, a flip, the animator state or
-        /// sprite clip playing and the camera size.</summary>
+        /// position, and the extras below.</summary>
         public static string Show()
         {
             var lines = new List<string> { "--- screen ---" };
@@ -162,18 +162,26 @@ namespace Example
             return string.Join(Environment.NewLine, lines);
         }
 
+        /// <summary>What else shows: a tint other than white (alpha included), a flip, the
+        /// animator state or sprite clip playing, a scale or rotation, a fill, a camera's size.</summary>
         static string Extra(GameObject go, Camera cam)
         {
+            string F(float v) => v.ToString("0.##", CultureInfo.InvariantCulture);
             var sr = go.GetComponent<SpriteRenderer>();
-            var image = go.GetComponent<UnityEngine.UI.Image>();
-            Color c = sr != null ? sr.color : image != null ? image.color : Color.white;
+            var graphic = go.GetComponent<UnityEngine.UI.Graphic>();
+            Color c = sr != null ? sr.color : graphic != null ? graphic.color : Color.white;
             string s = c == Color.white ? "" : " #" + string.Concat(new[] { c.r, c.g, c.b, c.a }.Select(v => ((int)Math.Round(v * 255)).ToString("X2")));
             if (sr != null && sr.flipX) s += " flipX";
             var anim = go.GetComponent<Animator>();
             if (anim != null && anim.CurrentState != null) s += $" <{anim.CurrentState}>";
             var tk = go.GetComponent<tk2dSpriteAnimator>();
             if (tk != null && tk.Playing) s += $" <clip {tk.CurrentClipId}>";
-            if (cam != null) s += string.Format(CultureInfo.InvariantCulture, " size {0:0.##}", cam.orthographicSize);
+            Vector3 k = go.transform.localScale, r = go.transform.eulerAngles;
+            float R(float v) => (float)Math.Round(v, 2) % 360f;
+            if (k != Vector3.one) s += $" scale ({F(k.x)}, {F(k.y)})";
+            if (R(r.x) != 0 || R(r.y) != 0 || R(r.z) != 0) s += $" rot ({F(R(r.x))}, {F(R(r.y))}, {F(R(r.z))})";
+            if (graphic is UnityEngine.UI.Image image && image.fillAmount < 1f) s += $" fill {F(image.fillAmount)}";
+            if (cam != null) s += " size " + F(cam.orthographicSize);
             return s;
         }
 

@@ -132,7 +132,7 @@ namespace Tests
             Assert.Contains("BaseCampDoor", s[1]);
             Assert.Contains("CloudRain1", s[1]);
             string[] index = Lines(s[2], "Index:");
-            Assert.Equal(new[] { "Index: \"AUTO SAVE\" (-200, 0)", "Index: \"SLOT 1\" (-200, 0)" }, index);
+            Assert.Equal(new[] { "Index: \"AUTO SAVE\" (-200, 0) #FF0000FF", "Index: \"SLOT 1\" (-200, 0)" }, index);
             Assert.Contains("Empty: \"Empty\"", s[2]);
             Assert.Contains("Chapter: \"chapter 1\"", s[2]);
             Assert.Contains("Location: \"Base Camp\"", s[2]);

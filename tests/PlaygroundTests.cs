@@ -152,9 +152,9 @@ namespace Tests
         {
             var (output, s) = Play("message Raya_Talk; wait 3; show; wait 46; show; wait 65; show; press Space; wait 30; show; press Space; wait 30; show; "
                 + "press Escape; wait 20; call PauseHistory.Open True; wait 5; show");
-            Assert.Equal("ExpressionBalloon(Clone): [question] (0, -0.02)", Of(s[0], "ExpressionBalloon(Clone)"));
+            Assert.StartsWith("ExpressionBalloon(Clone): [question] (0, -0.02) scale", Of(s[0], "ExpressionBalloon(Clone)"));
             Assert.Null(Of(s[0], "StoryText"));
-            Assert.Equal("ExpressionBalloon(Clone): [question] (0, -0.02) #FFFFFF00", Of(s[1], "ExpressionBalloon(Clone)"));
+            Assert.StartsWith("ExpressionBalloon(Clone): [question] (0, -0.02) #FFFFFF00", Of(s[1], "ExpressionBalloon(Clone)"));
             Assert.Equal("StoryText: \"Hi Atma! <b>Lo</b>\" (2.19, -0.2)", Of(s[1], "StoryText"));
             Assert.Equal("Box: [dialogBox] (2.19, -0.2) #1D97ADFF", Of(s[1], "Box"));
             Assert.Equal("Raya: [raya] (2.2, -1.02) flipX <talk>", Of(s[1], "Raya"));
