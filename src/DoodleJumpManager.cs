@@ -4,6 +4,4 @@ using UnityEngine;
 public class DoodleJumpManager : MonoBehaviour
 {
     public bool gameStarted;
-
-    public void StartGame() { gameStarted = true; }
 }

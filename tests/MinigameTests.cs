@@ -172,7 +172,7 @@ namespace Tests
             Assert.DoesNotContain("Lose", win);
             Assert.DoesNotContain("[column] (0, ", s[2]);
 
-            string lose = GameRun.Run(Start + "press Space; call ColumnPool.StartGame; wait 70; show; wait 90; show; wait 90; show; wait 1600; show", "Flappy");
+            string lose = GameRun.Run(Start + "press Space; wait 70; show; wait 90; show; wait 90; show; wait 1600; show", "FlappyColumns");
             s = Screens(lose);
             Assert.True(s.Length == 4, lose);
             int[] placed = s.Take(3).Select(x => Regex.Matches(x, @"Column\(Clone\): \[column\] \(0, ").Count).ToArray();

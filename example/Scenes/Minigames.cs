@@ -126,9 +126,14 @@ namespace Example
         }
 
         /// <summary>The duck at the origin; the pool puts its columns at x 0, across the duck's
-        /// path, once its DoodleJumpManager starts.</summary>
+        /// path, once its DoodleJumpManager has started (from the start in FlappyColumns).</summary>
         [Scene("Flappy")]
-        static void Flappy()
+        static void Flappy() => FlappyScene(false);
+
+        [Scene("FlappyColumns")]
+        static void FlappyColumns() => FlappyScene(true);
+
+        static void FlappyScene(bool columnsStarted)
         {
             Transform root = MinigameRoot("Flappy");
             var duck = SpriteObj("Duck", root, "duck");
@@ -142,7 +147,7 @@ namespace Example
                 f.isFlappy = true;
             });
             var pool = Obj("ColumnPool", root);
-            pool.Add<DoodleJumpManager>();
+            pool.Add<DoodleJumpManager>(d => d.gameStarted = columnsStarted);
             pool.Add<PlatformPool>(p =>
             {
                 p.columnPrefab = Resources.Load<GameObject>("Flappy/Column");
