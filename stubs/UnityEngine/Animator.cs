@@ -16,7 +16,6 @@ namespace UnityEngine
         public float length { get; internal set; }
         public bool loop { get; internal set; }
         public int shortNameHash => Animator.StringToHash(stateName ?? "");
-        public int fullPathHash => shortNameHash;
         public bool IsName(string name) => stateName == name || "Base Layer." + stateName == name;
     }
 
@@ -51,7 +50,6 @@ namespace UnityEngine
         float normalizedTime;
         string pendingState;
         float pendingTime;
-        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
         /// <summary>Host: the clip of a state, its length and the method its end event calls.</summary>
         public Animator SetClip(string stateName, float length, string endEvent = null, bool loop = false)
@@ -93,8 +91,6 @@ namespace UnityEngine
             pendingTime = normalizedTime;
         }
 
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) { }
-
         Clip ClipOf(string s) => s != null && clips.TryGetValue(s, out var c) ? c : new Clip();
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -132,17 +128,6 @@ namespace UnityEngine
         }
 
         internal void Tick() => Update((updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime));
-
-        public void Rebind() { state = null; normalizedTime = 0f; }
-
-        public void SetBool(string name, bool value) => parameters[name] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && (bool)v;
-        public void SetTrigger(string name) => parameters[name] = true;
-        public void ResetTrigger(string name) => parameters.Remove(name);
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) ? (float)v : 0f;
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) ? (int)v : 0;
 
         public static int StringToHash(string name) => name.GetHashCode();
     }

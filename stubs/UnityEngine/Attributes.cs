@@ -66,22 +66,4 @@ namespace UnityEngine
         public string menuName;
         public int order;
     }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public class DisallowMultipleComponent : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public class ExecuteInEditMode : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public class AddComponentMenu : Attribute
-    {
-        public AddComponentMenu(string menuName) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Method)]
-    public class ContextMenu : Attribute
-    {
-        public ContextMenu(string itemName) { }
-    }
 }

@@ -242,7 +242,7 @@ namespace UnityEngine
                     else
                     {
                         if (b.awoken && b.enabled && b is MonoBehaviour) Send(b, "OnDisable");
-                        if (b is MonoBehaviour mb) StopCoroutines(mb, co => co.InvokeName == null);
+                        if (b is MonoBehaviour mb) StopCoroutines(mb, co => true);
                     }
                 }
             }
@@ -282,13 +282,6 @@ namespace UnityEngine
             root.sceneData.roots.Remove(root);
             root.sceneData = dontDestroyScene;
             dontDestroyScene.roots.Add(root);
-        }
-
-        internal static void MoveToScene(GameObject root, SceneData scene)
-        {
-            root.sceneData?.roots.Remove(root);
-            root.sceneData = scene;
-            scene.roots.Add(root);
         }
 
         // ---- destruction ----
@@ -432,25 +425,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StartInvoke(MonoBehaviour owner, string methodName, float delay, float repeatRate)
-        {
-            var co = new Coroutine(owner, InvokeRoutine(owner, methodName, delay, repeatRate)) { InvokeName = methodName };
-            coroutines.Add(co);
-            Advance(co);
-        }
-
-        static IEnumerator InvokeRoutine(MonoBehaviour owner, string methodName, float delay, float repeatRate)
-        {
-            if (delay > 0f) yield return new WaitForSeconds(delay);
-            else yield return null;
-            while (true)
-            {
-                if (owner.isActiveAndEnabled || repeatRate < 0f) Send(owner, methodName);
-                if (repeatRate < 0f) yield break;
-                yield return new WaitForSeconds(repeatRate);
-            }
-        }
-
         internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
         {
             foreach (Coroutine co in coroutines.ToArray())
@@ -458,9 +432,6 @@ namespace UnityEngine
                 if (co.owner == owner && which(co)) Finish(co, false);
             }
         }
-
-        internal static bool HasCoroutine(MonoBehaviour owner, Func<Coroutine, bool> which)
-            => coroutines.Any(co => co.owner == owner && !co.done && which(co));
 
         static void Advance(Coroutine co)
         {
@@ -564,7 +535,6 @@ namespace UnityEngine
         internal readonly IEnumerator Root;
         internal readonly List<Coroutine> waiters = new List<Coroutine>();
         internal string MethodName;
-        internal string InvokeName;
         internal object wait;
         internal float resumeAt;
         internal int readyFrame;
@@ -584,54 +554,12 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float seconds;
-        float until = -1f;
-        public WaitForSecondsRealtime(float time) { seconds = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (until < 0f) until = Time.realtimeSinceStartup + seconds;
-                return Time.realtimeSinceStartup < until;
-            }
-        }
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    /// <summary>Runs as a nested enumerator: each frame it keeps waiting, it yields null.</summary>
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
 
         internal void Complete()

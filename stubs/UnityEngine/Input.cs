@@ -103,13 +103,8 @@ namespace UnityEngine
             return value;
         }
 
-        public static float GetAxis(string axisName) => GetAxisRaw(axisName);
-
-        public static bool anyKey => held.Count > 0;
         public static bool anyKeyDown => down.Count > 0;
         public static Vector3 mousePosition { get; set; }
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButton(int button) => false;
 
         /// <summary>Clears this frame's input; keys still held do not count as pressed again.</summary>
         public static void ResetInputAxes()

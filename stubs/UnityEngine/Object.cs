@@ -135,7 +135,6 @@ namespace UnityEngine
         public Transform transform => transformComponent;
         public GameObject gameObject => this;
         public bool activeSelf => active;
-        public bool isStatic => false;
 
         /// <summary>Active itself, under active parents, and part of a loaded scene.</summary>
         public bool activeInHierarchy
@@ -314,10 +313,6 @@ namespace UnityEngine
         public static GameObject FindGameObjectWithTag(string tag)
             => Engine.AllLiveGameObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
 
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-            => Engine.AllLiveGameObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
 
     public class Component : Object
@@ -399,13 +394,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.Root == routine);
         public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.MethodName == methodName);
         public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
-
-        public void Invoke(string methodName, float time) => Engine.StartInvoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.StartInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Engine.StopCoroutines(this, c => c.InvokeName != null);
-        public void CancelInvoke(string methodName) => Engine.StopCoroutines(this, c => c.InvokeName == methodName);
-        public bool IsInvoking(string methodName) => Engine.HasCoroutine(this, c => c.InvokeName == methodName);
-        public bool IsInvoking() => Engine.HasCoroutine(this, c => c.InvokeName != null);
 
         public static void print(object message) => Debug.Log(message);
     }

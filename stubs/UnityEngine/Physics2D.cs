@@ -8,21 +8,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
         public float angularVelocity;
         public float gravityScale = 1f;
         public bool simulated = true;
-        public bool isKinematic;
-        public RigidbodyType2D bodyType;
-        public float mass = 1f;
-
-        public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        public void MovePosition(Vector2 p) => position = p;
-        public void AddForce(Vector2 force) => velocity += force / mass;
     }
 
     public abstract class Collider2D : Behaviour
@@ -33,14 +24,6 @@ namespace UnityEngine
         public Rigidbody2D attachedRigidbody => gameObject.GetComponentInParent<Rigidbody2D>();
 
         public abstract Bounds bounds { get; }
-
-        public bool OverlapPoint(Vector2 point)
-        {
-            Bounds b = bounds;
-            return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
-        }
-
-        public bool IsTouching(Collider2D other) => Physics2D.Overlaps(this, other);
     }
 
     public class BoxCollider2D : Collider2D
@@ -57,22 +40,6 @@ namespace UnityEngine
             }
         }
     }
-
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-
-        public override Bounds bounds
-        {
-            get
-            {
-                float r = radius * System.Math.Abs(transform.lossyScale.x);
-                return new Bounds(transform.TransformPoint(offset), new Vector3(2 * r, 2 * r, 0f));
-            }
-        }
-    }
-
-    public class PolygonCollider2D : BoxCollider2D { }
 
     public static class Physics2D
     {

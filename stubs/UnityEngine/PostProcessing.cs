@@ -47,7 +47,6 @@ namespace UnityEngine.Rendering.PostProcessing
     {
         public virtual void Init() { }
         public abstract void Render(PostProcessRenderContext context);
-        public virtual void Release() { }
     }
 
     public abstract class PostProcessEffectRenderer<T> : PostProcessEffectRenderer where T : PostProcessEffectSettings
@@ -62,7 +61,6 @@ namespace UnityEngine.Rendering.PostProcessing
     {
         public readonly Dictionary<int, float> floats = new Dictionary<int, float>();
         public void SetFloat(int nameID, float value) => floats[nameID] = value;
-        public void SetFloat(string name, float value) => floats[Shader.PropertyToID(name)] = value;
     }
 
     public sealed class PropertySheet

@@ -66,20 +66,14 @@ namespace UnityEngine
         public Color color = Color.white;
 
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; values = new Dictionary<string, object>(source.values); }
 
         public void SetFloat(string name, float value) => values[name] = value;
-        public float GetFloat(string name) => values.TryGetValue(name, out var v) ? (float)v : 0f;
-        public void SetColor(string name, Color value) => values[name] = value;
-        public void SetTexture(string name, Texture value) => values[name] = value;
-        public void SetInt(string name, int value) => values[name] = value;
     }
 
     public class Font : Object
     {
         public Material material = new Material((Shader)null);
         public Font() { }
-        public Font(string name) { this.name = name; }
     }
 
     /// <summary>World-space text drawn by a MeshRenderer on the same object.</summary>
@@ -97,7 +91,6 @@ namespace UnityEngine
         public string sortingLayerName = "Default";
         public Material material = new Material((Shader)null);
         public Material sharedMaterial;
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
@@ -124,15 +117,12 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     /// <summary>An orthographic camera over a 16:9 screen; converts points with its size.</summary>
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
         public bool orthographic = true;
         public Color backgroundColor = Color.black;
-        public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
         public float aspect => (float)Screen.width / Screen.height;
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
@@ -164,8 +154,6 @@ namespace UnityEngine
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z));
-
-        public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z);
     }
 
     public class AudioClip : Object
@@ -189,10 +177,6 @@ namespace UnityEngine
 
         public void Play() { playing = true; }
         public void Stop() { playing = false; time = 0f; }
-        public void Pause() { playing = false; }
-        public void UnPause() { playing = true; }
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
 
     public class ParticleSystem : Component
@@ -205,7 +189,6 @@ namespace UnityEngine
 
         public bool isPlaying => playing && !paused;
         public bool isPaused => paused;
-        public bool isStopped => !playing;
 
         public void Play() { playing = true; paused = false; }
         public void Play(bool withChildren) { foreach (var p in Family(withChildren)) p.Play(); }
@@ -214,14 +197,7 @@ namespace UnityEngine
         public void Stop() { playing = false; paused = false; }
         public void Stop(bool withChildren) { foreach (var p in Family(withChildren)) p.Stop(); }
         ParticleSystem[] Family(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
-        public void Clear() { }
         public void Emit(int count) { emittedCount += count; }
-    }
-
-    public static class Graphics
-    {
-        public static void Blit(Texture source, RenderTexture dest) { }
-        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass = -1) { }
     }
 }
 
@@ -230,12 +206,10 @@ namespace UnityEngine
     public class AudioListener : Behaviour
     {
         public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 }
 
 namespace UnityEngine.Audio
 {
     public class AudioMixer : Object { }
-    public class AudioMixerGroup : Object { }
 }

@@ -126,10 +126,5 @@ namespace UnityEngine
             o.name = Path.GetFileName(path);
             return cache[key] = o;
         }
-
-        /// <summary>Host: forgets loaded assets, so the next load reads them again.</summary>
-        public static void UnloadAll() => cache.Clear();
-
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
     }
 }

@@ -17,18 +17,9 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { this.data = data; }
 
         public string name => data?.name;
-        public bool isLoaded => data != null && data.isLoaded;
         public int handle => data?.handle ?? 0;
-        public int buildIndex => data == null ? -1 : SceneManager.BuildIndex(data.name);
-        public int rootCount => data?.roots.Count ?? 0;
-        public bool IsValid() => data != null;
 
         public GameObject[] GetRootGameObjects() => data == null ? new GameObject[0] : data.roots.Where(g => !g.destroyed).ToArray();
-
-        public static bool operator ==(Scene a, Scene b) => a.data == b.data;
-        public static bool operator !=(Scene a, Scene b) => a.data != b.data;
-        public override bool Equals(object obj) => obj is Scene s && s.data == data;
-        public override int GetHashCode() => handle;
     }
 
     public static class SceneManager
@@ -66,15 +57,9 @@ namespace UnityEngine.SceneManagement
             return true;
         }
 
-        public static void MoveGameObjectToScene(GameObject go, Scene scene) => Engine.MoveToScene(go, scene.data);
-
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
 
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(builders[sceneBuildIndex].Key, LoadSceneMode.Single);
-
         public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadSceneAsync(sceneName, mode);
-
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {

@@ -28,11 +28,6 @@ namespace UnityEngine
         public bool blocksRaycasts = true;
         public bool ignoreParentGroups;
     }
-
-    public class CanvasRenderer : Component
-    {
-        public void SetAlpha(float alpha) { }
-    }
 }
 
 namespace UnityEngine.UI
@@ -45,12 +40,6 @@ namespace UnityEngine.UI
 
         public virtual Material material { get => mat ??= new Material((Shader)null); set => mat = value; }
         public RectTransform rectTransform => transform as RectTransform;
-        public Canvas canvas => GetComponentInParent<Canvas>();
-
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color.a = alpha; }
-        public virtual void SetAllDirty() { }
-        public virtual void SetVerticesDirty() { }
-        public virtual void SetLayoutDirty() { }
     }
 
     public abstract class MaskableGraphic : Graphic
@@ -81,31 +70,17 @@ namespace UnityEngine.UI
         }
     }
 
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture;
-    }
-
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
     public class Text : MaskableGraphic
     {
         public string text = "";
         public Font font;
         public int fontSize = 14;
-        public FontStyle fontStyle;
-        public TextAnchor alignment;
-        public bool resizeTextForBestFit;
-        public float lineSpacing = 1f;
     }
 
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
         public Graphic targetGraphic;
-
-        public virtual void Select() => EventSystem.current?.SetSelectedGameObject(gameObject);
-        public bool IsInteractable() => interactable;
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -123,15 +98,12 @@ namespace UnityEngine.UI
 
     public class Scrollbar : Selectable
     {
-        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
-
         [Serializable]
         public class ScrollEvent : UnityEvent<float> { }
 
         float barValue;
         public float size = 0.2f;
         public int numberOfSteps;
-        public Direction direction;
         public ScrollEvent onValueChanged = new ScrollEvent();
 
         public float value
@@ -146,13 +118,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-    }
-
-    public class Slider : Selectable
-    {
-        public float minValue;
-        public float maxValue = 1f;
-        public float value;
     }
 
     public interface ILayoutElement
@@ -176,21 +141,9 @@ namespace UnityEngine.UI
         public virtual void CalculateLayoutInputVertical() { }
     }
 
-    public class LayoutGroup : UIBehaviour { }
-    public class HorizontalOrVerticalLayoutGroup : LayoutGroup { public float spacing; }
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class GridLayoutGroup : LayoutGroup { public Vector2 cellSize; public Vector2 spacing; }
-    public class ContentSizeFitter : UIBehaviour { }
-
     public static class LayoutRebuilder
     {
         public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
         public static void MarkLayoutForRebuild(RectTransform rect) { }
     }
-}
-
-namespace UnityEngine
-{
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 }

@@ -23,7 +23,6 @@ namespace UnityEngine.Video
 
         public event EventHandler loopPointReached;
 
-        public bool isPlaying => playing;
         public double length => clip != null ? clip.length : 0;
 
         public void Play()
@@ -36,12 +35,6 @@ namespace UnityEngine.Video
         {
             playing = false;
             time = 0;
-            Engine.Ticks -= Advance;
-        }
-
-        public void Pause()
-        {
-            playing = false;
             Engine.Ticks -= Advance;
         }
 
