@@ -1,6 +1,8 @@
 using System.Linq;
 using Xunit;
 
+using static Tests.GameRun;
+
 namespace Tests
 {
     [Collection("InGame")]
@@ -8,7 +10,6 @@ namespace Tests
     {
         const string Boot = "wait 5; press Space; wait 60; ";
 
-        static string[] Screens(string output) => output.Split("--- screen ---").Skip(1).ToArray();
 
         [Fact]
         public void CollectibleIsAnnouncedOnceSlidingInHoldingOutThenPausingBeforeTheNext()

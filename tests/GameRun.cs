@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 
 namespace Tests
 {
@@ -18,6 +19,15 @@ namespace Tests
             Directory.CreateDirectory(dir);
             return dir;
         }
+
+        /// <summary>The screens printed by each `show`, in order.</summary>
+        public static string[] Screens(string output) => output.Split("--- screen ---").Skip(1).ToArray();
+
+        /// <summary>The line of the named object on a screen, or null.</summary>
+        public static string Line(string screen, string name) => Lines(screen, name + ":").FirstOrDefault();
+
+        public static string[] Lines(string text, string prefix)
+            => text.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith(prefix)).ToArray();
 
         public static string Run(string script, string scene = null, string dataDir = null)
         {

@@ -2,6 +2,8 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
+using static Tests.GameRun;
+
 namespace Tests
 {
     /// <summary>The pause menu, settings, save slots, text log and book (issue 7).</summary>
@@ -12,9 +14,6 @@ namespace Tests
 
         /// <summary>What each `show` printed, with the log lines after it; [0] is before the first.</summary>
         static string[] Screens(string output) => output.Split("--- screen ---");
-
-        static string[] Lines(string text, string prefix)
-            => text.Split('\n').Select(l => l.TrimEnd('\r')).Where(l => l.StartsWith(prefix)).ToArray();
 
         static string Cursor(string screen) => Lines(screen, "Arrow: [cursorArrow]").Single();
 

@@ -3,6 +3,8 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
+using static Tests.GameRun;
+
 namespace Tests
 {
     /// <summary>The minigames (issue 10: Jankenpon, fetch dog, stealth, flappy), each run from the
@@ -11,13 +13,6 @@ namespace Tests
     {
         /// <summary>Language screen, then the named scene is loaded and running.</summary>
         public const string Start = "wait 5; press Space; wait 60; ";
-
-        /// <summary>The screens printed by each `show`, in order.</summary>
-        public static string[] Screens(string output) => output.Split("--- screen ---").Skip(1).ToArray();
-
-        /// <summary>The line of the named object on a screen, or null.</summary>
-        public static string Line(string screen, string name)
-            => screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(name + ":"));
 
         static float Number(string line, string pattern) => float.Parse(Regex.Match(line, pattern).Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
 

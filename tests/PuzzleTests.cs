@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Tests.GameRun;
 using static Tests.MinigameTests;
 
 namespace Tests

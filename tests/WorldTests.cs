@@ -3,6 +3,8 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
+using static Tests.GameRun;
+
 namespace Tests
 {
     /// <summary>The Town's weather, cat navigator, NPCs and random events.</summary>
@@ -11,11 +13,6 @@ namespace Tests
         const string Arrive = "wait 5; press Space; wait 60; ";
 
         static string Town(string script) => GameRun.Run(Arrive + script.Trim().TrimEnd(';').Replace("\n", "; "), "Town");
-
-        static string[] Screens(string output) => output.Split("--- screen ---").Skip(1).ToArray();
-
-        static string[] Lines(string text, string prefix)
-            => text.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith(prefix)).ToArray();
 
         static float X(string line) => float.Parse(Regex.Match(line, @"\((-?[\d.]+),").Groups[1].Value, CultureInfo.InvariantCulture);
 
