@@ -7,6 +7,16 @@ using FMODUnity;
 /// </summary>
 public class WalkingSoundComponent : MonoBehaviour {
     private float curSurface = 0;
+
+    /// <summary>
+    /// Keeps the last surface touched, with the values the footstep event takes, as
+    /// PlayerController does (tile 1, grass 2, dirt 2, asphalt 1, metal 3, wood 4).
+    /// </summary>
+    void OnTriggerStay2D(Collider2D collision)
+    {
+        Surface surface = collision.GetComponent<Surface>();
+        if (surface != null) curSurface = new float[] { 1, 2, 2, 1, 3, 4 }[(int)surface.surfaceType];
+    }
     public void WalkSound()
     {
         if (curSurface >= 1) //in case there's an error.

@@ -31,8 +31,8 @@ namespace Tests
             }
             Assert.Equal(2, output.Split("FMOD start event:/BGM/Piano").Length);
             Assert.Contains("FMOD start event:/SFX/NPCStep", output);
-            // The stroller's WalkingSoundComponent never gets a surface, so its steps stay silent.
-            Assert.DoesNotContain("Footstep", output);
+            // The stroller walks on metal, so its steps carry that surface.
+            Assert.Contains("FMOD start event:/SFX/Footstep Surface=3 OnRun=0", output);
             Assert.DoesNotContain("not found", output);
         }
 

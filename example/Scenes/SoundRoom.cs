@@ -40,7 +40,13 @@ namespace Example
 
             // Walkers whose walk clip calls WalkSound on each step, as its animation events do.
             Walker("Walker", t, 4).gameObject.Add<NPCWalkingSoundComponent>(w => w.soundEvent = "event:/SFX/NPCStep");
-            Walker("Stroller", t, -4).gameObject.Add<WalkingSoundComponent>();
+            GameObject stroller = Walker("Stroller", t, -4).gameObject;
+            stroller.Add<BoxCollider2D>();
+            stroller.Add<Rigidbody2D>(r => r.gravityScale = 0);
+            stroller.Add<WalkingSoundComponent>();
+            GameObject metal = Obj("MetalFloor", t, -4, -1.02f);
+            metal.Add<BoxCollider2D>(b => b.isTrigger = true);
+            metal.Add<Surface>(f => f.surfaceType = Surface.SurfaceType.Metal);
 
             Obj("Speaker", t, 3, 0).Add<FmodParameterVolumeModifierFromDistance>(m => { m.lowDistance = 1; m.highDistance = 4; });
             Obj("Echo", t, -2, 0).Add<FmodParameterVolumeModifierFromDistance>(m => m.highDistance = 8)
