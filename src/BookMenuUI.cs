@@ -242,6 +242,9 @@ public partial class BookMenuUI : MonoBehaviour
     public void ExitSection()
     {
         state = BookMenuState.ChooseSection;
+        // The section closes while a tab is chosen, so the highlighted tab can move freely.
+        menuSelectionList[indexSelection].targetSection.Close();
+        menuSelectionList[indexSelection].DeSelect();
         HighlightSelectionButtons();
         UpdateSelection();
     }
@@ -279,7 +282,10 @@ public partial class BookMenuUI : MonoBehaviour
                 }
                 else if (InputManager.instance.spacejoy.Confirm.WasPressed)
                 {
-                    MenuSelectionDown(menuSelectionList[indexSelection]);
+                    // The highlighted tab is already indexSelection, so only force opens it; no flip
+                    // plays for it, so the transition ends here as after opening.
+                    MenuSelectionDown(menuSelectionList[indexSelection], true);
+                    SetTransition(false);
                 }
                 else if (InputManager.instance.spacejoy.Cancel.WasPressed)
                 {
@@ -301,10 +307,6 @@ public partial class BookMenuUI : MonoBehaviour
                     {
                         MenuSelectionDown(menuSelectionList[indexSelection + 1]);
                     }
-                }
-                else if (InputManager.instance.spacejoy.Cancel.WasPressed)
-                {
-                    Close();
                 }
                 else
                 {

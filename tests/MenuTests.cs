@@ -190,12 +190,13 @@ namespace Tests
         }
 
         [Fact]
-        public void BookStopsTimeShowsCollectiblesAndTalesAndGivesControlBackWhenClosed()
+        public void BookStopsTimeChoosesAndStepsSectionsAndClosesAfterLeavingOne()
         {
             string output = GameRun.Run(Boot + "message FindTreasures; wait 5; press P; wait 30; show; hold RightArrow 10; show; "
-                + "click CollectibleButton; wait 20; show; press RightArrow; press RightArrow; press RightArrow; press RightArrow; show; "
+                + "press X; press RightArrow; press RightArrow; press RightArrow; press RightArrow; press LeftArrow; press Return; wait 5; show; "
+                + "press RightArrow; press RightArrow; press RightArrow; press RightArrow; show; "
                 + "press G; wait 20; show; press RightArrow; show; press RightArrow; press LeftArrow; press LeftArrow; show; "
-                + "press X; wait 30; hold RightArrow 30; show", "BaseCamp");
+                + "press X; wait 2; show; press Return; wait 2; show; press X; press X; wait 30; hold RightArrow 30; show", "BaseCamp");
             string[] s = Screens(output);
             Assert.Contains("Icon: [QuestIconSelected]", s[1]);
             Assert.Equal(Lines(s[1], "Cloud"), Lines(s[2], "Cloud"));
@@ -212,9 +213,12 @@ namespace Tests
             Assert.Contains("StoryPage: \"6 / 12\"", s[6]);
             Assert.Contains("StoryImage: [page5]", s[6]);
             Assert.Contains("StoryPage: \"4 / 12\"", s[7]);
-            Assert.DoesNotContain("Blur", s[8]);
-            Assert.DoesNotContain("Atma: [atma] (0, -1.02)", s[8]);
-            Assert.NotEqual(Lines(s[2], "Cloud"), Lines(s[8], "Cloud"));
+            Assert.Contains("Blur", s[8]);
+            Assert.DoesNotContain("StoryPage", s[8]);
+            Assert.Contains("StoryPage: \"4 / 12\"", s[9]);
+            Assert.DoesNotContain("Blur", s[10]);
+            Assert.DoesNotContain("Atma: [atma] (0, -1.02)", s[10]);
+            Assert.NotEqual(Lines(s[2], "Cloud"), Lines(s[10], "Cloud"));
         }
 
         [Fact]

@@ -186,9 +186,9 @@ namespace Example
             BookMenuSection Plain(string name)
             {
                 GameObject go = Ui(name + "Section", main);
-                go.Add<CanvasGroup>();
+                var group = go.Add<CanvasGroup>();
                 go.SetActive(false);
-                return go.Add<BookMenuSection>(s => s.sectionIcon = Art(name + "Icon"));
+                return go.Add<BookMenuSection>(s => { s.sectionIcon = Art(name + "Icon"); s.canvasGroup = group; });
             }
             var animator = root.Add<Animator>();
             animator.updateMode = AnimatorUpdateMode.UnscaledTime;
@@ -218,11 +218,12 @@ namespace Example
         static BookMenuSection CollectibleSection(Transform parent)
         {
             GameObject go = Ui("CollectibleSection", parent);
-            go.Add<CanvasGroup>();
+            var group = go.Add<CanvasGroup>();
             go.SetActive(false);
             return go.Add<BookMenuSectionCollectible>(s =>
             {
                 s.sectionIcon = Art("CollectibleIcon");
+                s.canvasGroup = group;
                 s.itemObjectPrefab = Resources.Load<GameObject>("UI/CollectibleItem");
                 s.nameText = Tmp("CollectibleName", go.transform, "", 200, 100);
                 s.descText = Tmp("CollectibleDesc", go.transform, "", 200, 0);
@@ -249,11 +250,12 @@ namespace Example
         static BookMenuSection StorySection(Transform parent)
         {
             GameObject go = Ui("StorySection", parent);
-            go.Add<CanvasGroup>();
+            var group = go.Add<CanvasGroup>();
             go.SetActive(false);
             return go.Add<BookMenuSectionStory>(s =>
             {
                 s.sectionIcon = Art("StoryIcon");
+                s.canvasGroup = group;
                 s.imageContent = Img("StoryImage", go.transform);
                 s.descText = Tmp("StoryDesc", go.transform, "", 0, -150);
                 s.pageText = Tmp("StoryPage", go.transform, "", 0, -200);
