@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 using static Example.Build;
@@ -183,13 +184,7 @@ namespace Example
                     b.Set("newIcon", Img("NewIcon", go.transform, "newIcon", x, 20).Hide());
                 });
             }
-            BookMenuSection Plain(string name)
-            {
-                GameObject go = Ui(name + "Section", main);
-                var group = go.Add<CanvasGroup>();
-                go.SetActive(false);
-                return go.Add<BookMenuSection>(s => { s.sectionIcon = Art(name + "Icon"); s.canvasGroup = group; });
-            }
+            BookMenuSection Plain(string name) => Section<BookMenuSection>(name, main, (go, s) => { });
             var animator = root.Add<Animator>();
             animator.updateMode = AnimatorUpdateMode.UnscaledTime;
             animator.SetClip("BookMenu_Open", 0.5f, "AnimationOpenDone").SetClip("BookMenu_Close", 0.5f)
@@ -215,15 +210,25 @@ namespace Example
             });
         }
 
-        static BookMenuSection CollectibleSection(Transform parent)
+        /// <summary>A hidden book section named after its tab, with its icon and canvas group
+        /// wired as the inspector would.</summary>
+        static T Section<T>(string name, Transform parent, Action<GameObject, T> fill) where T : BookMenuSection
         {
-            GameObject go = Ui("CollectibleSection", parent);
+            GameObject go = Ui(name + "Section", parent);
             var group = go.Add<CanvasGroup>();
             go.SetActive(false);
-            return go.Add<BookMenuSectionCollectible>(s =>
+            return go.Add<T>(s =>
             {
-                s.sectionIcon = Art("CollectibleIcon");
+                s.sectionIcon = Art(name + "Icon");
                 s.canvasGroup = group;
+                fill(go, s);
+            });
+        }
+
+        static BookMenuSection CollectibleSection(Transform parent)
+        {
+            return Section<BookMenuSectionCollectible>("Collectible", parent, (go, s) =>
+            {
                 s.itemObjectPrefab = Resources.Load<GameObject>("UI/CollectibleItem");
                 s.nameText = Tmp("CollectibleName", go.transform, "", 200, 100);
                 s.descText = Tmp("CollectibleDesc", go.transform, "", 200, 0);
@@ -249,13 +254,8 @@ namespace Example
 
         static BookMenuSection StorySection(Transform parent)
         {
-            GameObject go = Ui("StorySection", parent);
-            var group = go.Add<CanvasGroup>();
-            go.SetActive(false);
-            return go.Add<BookMenuSectionStory>(s =>
+            return Section<BookMenuSectionStory>("Story", parent, (go, s) =>
             {
-                s.sectionIcon = Art("StoryIcon");
-                s.canvasGroup = group;
                 s.imageContent = Img("StoryImage", go.transform);
                 s.descText = Tmp("StoryDesc", go.transform, "", 0, -150);
                 s.pageText = Tmp("StoryPage", go.transform, "", 0, -200);
