@@ -175,7 +175,7 @@ namespace Example
             var anim = go.GetComponent<Animator>();
             if (anim != null && anim.CurrentState != null) s += $" <{anim.CurrentState}>";
             var tk = go.GetComponent<tk2dSpriteAnimator>();
-            if (tk != null && tk.Playing) s += $" <clip {tk.CurrentClipId}>";
+            if (tk != null && tk.Playing) s += $" <clip {tk.CurrentClip.name}>";
             Vector3 k = go.transform.localScale, r = go.transform.eulerAngles;
             float R(float v) => (float)Math.Round(v, 2) % 360f;
             if (k != Vector3.one) s += $" scale ({F(k.x)}, {F(k.y)})";

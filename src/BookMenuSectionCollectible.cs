@@ -236,7 +236,7 @@ public class BookMenuSectionCollectible : BookMenuSection
         {
             // Moving down past the end goes to the last row, and the column jumps to the last item
             // when the row changes.
-            valTemp = Mathf.FloorToInt((itemObjects.Count - ((itemObjectPages.Count -1)* maxItemPerPage)) / (float)column);
+            valTemp = Mathf.FloorToInt((itemObjects.Count - 1 - ((itemObjectPages.Count -1)* maxItemPerPage)) / (float)column);
             if (currentY != valTemp)
             {
                 currentX = (itemObjects.Count - 1) % column;

@@ -49,7 +49,7 @@ public class BookMenuSelectionButton : MonoBehaviour
         icon.color = Color.white;
         // Loops forever until DeHighlight kills it; calling this twice without DeHighlight stacks
         // two tweens.
-        icon.DOColor(HIGHLIGHT_COLOR, 0.2f).SetLoops(-1, LoopType.Yoyo);
+        icon.DOColor(HIGHLIGHT_COLOR, 0.2f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true);
     }
 
     public void DeHighlight()

@@ -33,22 +33,15 @@ public class BurnFxControl : MonoBehaviour
     {
         print("ease effect enumreator");
         float current = effect.Destroyed;
-        // Rate per second; its sign follows the direction of change.
-        float valueChanger = Mathf.Abs(current-target);
-        valueChanger = valueChanger/ time;
-
-        valueChanger = current > target ? -valueChanger : valueChanger;
-
-        // If current equals target this divides by zero, and a distance larger than time makes
-        // loop 0, so loop 0 also makes timerPerse divide by zero.
-        int loop = (int)(time / Mathf.Abs(current - target));
-        float timerPerse = time / loop;
-        // Steps loop * 100 times, each adding a hundredth of the per-second rate.
-        for (int i = 0; i < loop * SMOOTHNESS; i++)
+        // SMOOTHNESS steps a second, at least one, each an equal part of the change.
+        int loop = Mathf.Max(1, (int)(time * SMOOTHNESS));
+        float valueChanger = (target - current) / loop;
+        for (int i = 0; i < loop; i++)
         {
             print("change value " + i);
-            effect.Destroyed += valueChanger / SMOOTHNESS; 
-            yield return new WaitForSeconds(timerPerse / SMOOTHNESS);
+            effect.Destroyed += valueChanger;
+            yield return new WaitForSeconds(time / loop);
         }
+        effect.Destroyed = target;
     }
 }

@@ -31,7 +31,7 @@ public class ChooseLanguageScreen : MonoBehaviour
 
     void Update()
     {
-        if (onChosen == null) return;
+        if (onChosen == null || AsftuStatic.NeedToPauseGame) return;
         var joy = InputManager.instance.spacejoy;
         if (joy.Left.WasPressed || joy.Right.WasPressed)
         {

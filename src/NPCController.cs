@@ -168,11 +168,10 @@ public class NPCController : MonoBehaviour
     }
 
     /// <summary>
-    /// Keeps the caller's array and adds the spawn x to it in place, so passing the same relative
-    /// array twice offsets it twice.
+    /// Keeps a copy of the caller's array; relative positions are offset by the current x.
     /// </summary>
     public void SetPatrollingPosition(float[] position, bool positionIsRelative) {
-        patrollingPos = position;
+        patrollingPos = (float[])position.Clone();
         patrolingPosIsRelative = positionIsRelative;
 
         if (patrolingPosIsRelative) {

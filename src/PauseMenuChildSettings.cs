@@ -236,6 +236,7 @@ public class PauseMenuChildSettings : PauseMenuChildVerticalList
             index += LocalizationManager.NumberOfLanguage;
         }
         LocalizationManager.SetActiveLanguage(index);
+        AsftuSaveManager.Instance.SaveMainData();
         // Reopening without reset redraws every localized label in the new language and keeps the
         // focused row.
         Open(false);

@@ -89,6 +89,7 @@ public class SotoAyamEavesdropping : EventMainCharControl
             {
                 nextdialog();
                 onPressAnim();
+                showDialog();
                 startDialog = true;
             }
             else if (!isTalking && Input.GetButtonUp(Control.space))

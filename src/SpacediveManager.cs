@@ -20,6 +20,7 @@ public class SpacediveManager : MonoBehaviour
     {
         targetNPC = npc;
         Debug.Log("StartSpacedive " + (npc != null ? npc.name : "") + " " + scene);
+        if (npc != null) npc.spacediveFlower.Bloom();
         SceneManager.LoadScene(scene, mode);
     }
 }

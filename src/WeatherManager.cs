@@ -191,7 +191,7 @@ public class WeatherManager : MonoBehaviour {
 
 			// weather rain normal
 			case 1:
-			    if(skyBackground.customSkyNormal != null) {
+			    if(skyBackground.customSkyRainNormal != null) {
                     skySprite = skyBackground.customSkyRainNormal;
                 }
                 else {
@@ -202,7 +202,7 @@ public class WeatherManager : MonoBehaviour {
 
 			// weather rain heavy
 			case 2:
-			    if(skyBackground.customSkyNormal != null) {
+			    if(skyBackground.customSkyRainHeavy != null) {
                     skySprite = skyBackground.customSkyRainHeavy;
                 }
                 else {

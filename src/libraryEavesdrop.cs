@@ -88,6 +88,7 @@ public class libraryEavesdrop : EventMainCharControl
             {
                 nextdialog();
                 onPressAnim();
+                showDialog();
                 firstDialog = true;
             }
             else if (!isTalking && Input.GetButtonUp(Control.space))

@@ -33,7 +33,7 @@ namespace Tests
             Assert.Equal(new[] { "Cimol", "Feather" }, session.collectedCollectibleList);
             Assert.Equal(new[] { "Feather" }, session.newCollectibleList);
 
-            // Nothing in the game calls InventoryManager; only a test can.
+            // The holding rules behind the AddItem and RemoveItem commands.
             InventoryManager.AddItem("Key");
             InventoryManager.AddItem("Key");
             InventoryManager.AddItem(InventoryManager.GetItem("Flashlight"));

@@ -71,17 +71,18 @@ namespace Tests
         public void SettingsChangeLanguageResolutionDisplayAndVolumesAndKeepThemForTheNextStart()
         {
             string data = GameRun.NewDataDir();
-            string first = GameRun.Run(Boot + OpenSettings + "press RightArrow; wait 1; show; press DownArrow; press RightArrow; "
+            // The language is changed last, so it is kept by its own save.
+            string first = GameRun.Run(Boot + OpenSettings + "press DownArrow; press RightArrow; "
                 + "press DownArrow; press LeftArrow; wait 2; press DownArrow; press LeftArrow; press LeftArrow; "
-                + "press DownArrow; press LeftArrow; wait 1; show", null, data);
+                + "press DownArrow; press LeftArrow; press UpArrow; press UpArrow; press UpArrow; press UpArrow; press RightArrow; wait 1; show", null, data);
             string[] s = Screens(first);
             Assert.Contains("Language: \"Bahasa\"", s[1]);
             Assert.Contains("LanguageValue: \"Bahasa Indonesia\"", s[1]);
             Assert.Contains("Sound: \"Suara\"", s[1]);
             Assert.Contains("Title: \"PENGATURAN\"", s[1]);
             Assert.Equal(new[] { "Label: \"Pilih\" (160, -250)", "Label: \"Kembali\" (280, -250)" }, Lines(s[1], "Label:"));
-            Assert.Contains("ResolutionValue: \"1024x576\"", s[2]);
-            Assert.Contains("DisplayValue: \"Jendela\"", s[2]);
+            Assert.Contains("ResolutionValue: \"1024x576\"", s[1]);
+            Assert.Contains("DisplayValue: \"Jendela\"", s[1]);
             Assert.Contains("FMOD bus bus:/SFX volume 0.8", first);
             Assert.Contains("FMOD bus bus:/MUSIC volume 0.9", first);
             Assert.DoesNotContain("Exception", first);
@@ -194,7 +195,7 @@ namespace Tests
         {
             string output = GameRun.Run(Boot + "message FindTreasures; wait 5; press P; wait 30; show; hold RightArrow 10; show; "
                 + "press X; press RightArrow; press RightArrow; press RightArrow; press RightArrow; press LeftArrow; press Return; wait 5; show; "
-                + "press RightArrow; press RightArrow; press RightArrow; press RightArrow; show; "
+                + "press RightArrow; press RightArrow; press RightArrow; show; "
                 + "press G; wait 20; show; press RightArrow; show; press RightArrow; press LeftArrow; press LeftArrow; show; "
                 + "press X; wait 2; show; press Return; wait 2; show; press X; press X; wait 30; hold RightArrow 30; show", "BaseCamp");
             string[] s = Screens(output);
@@ -202,7 +203,7 @@ namespace Tests
             Assert.Equal(Lines(s[1], "Cloud"), Lines(s[2], "Cloud"));
             Assert.Contains("Atma: [atma] (0, -1.02)", s[2]);
             Assert.Contains("SectionTitle: \"COLLECTIBLES\"", s[3]);
-            Assert.Equal(4, Lines(s[3], "EmptyIcon: [collectibleEmpty]").Length);
+            Assert.Equal(3, Lines(s[3], "EmptyIcon: [collectibleEmpty]").Length);
             Assert.Contains("Icon: [ShellIcon]", s[3]);
             Assert.Contains("CollectibleName: \"\"", s[3]);
             Assert.Contains("CollectibleName: \"Shell\"", s[4]);
@@ -215,6 +216,8 @@ namespace Tests
             Assert.Contains("StoryPage: \"4 / 12\"", s[7]);
             Assert.Contains("Blur", s[8]);
             Assert.DoesNotContain("StoryPage", s[8]);
+            // Time stands still, yet the highlighted tab pulses.
+            Assert.Matches(@"Icon: \[StoryIcon\] \(200, 220\) #([0-9A-E][0-9A-F]){3}FF", s[8]);
             Assert.Contains("StoryPage: \"4 / 12\"", s[9]);
             Assert.DoesNotContain("Blur", s[10]);
             Assert.DoesNotContain("Atma: [atma] (0, -1.02)", s[10]);
@@ -222,13 +225,15 @@ namespace Tests
         }
 
         [Fact]
-        public void CollectibleCursorStopsAtRowAndPageEndsAndDropsToTheLastItem()
+        public void CollectibleCursorStopsAtTheRowEndAndOnTheLastRow()
         {
+            // Five items fill the one row: Down on the last row stays there.
             string output = GameRun.Run(Boot + "message FindTreasures; wait 5; press P; wait 30; click CollectibleButton; wait 20; "
                 + "press RightArrow; press RightArrow; press RightArrow; press RightArrow; press RightArrow; show; "
-                + "press DownArrow; show; press RightArrow; show; press LeftArrow; show; press DownArrow; show; press UpArrow; show", "BaseCamp");
+                + "press DownArrow; show; press LeftArrow; show; press DownArrow; show; press RightArrow; show; press UpArrow; show", "BaseCamp");
             string[] names = Screens(output).Skip(1).Select(x => Lines(x, "CollectibleName").Single().Split('"')[1]).ToArray();
-            Assert.Equal(new[] { "Shell", "Stamp", "Stamp", "Stamp", "Stamp", "" }, names);
+            Assert.Equal(new[] { "Stamp", "Stamp", "Shell", "Shell", "Stamp", "Stamp" }, names);
+            Assert.DoesNotContain("Exception", output);
         }
     }
 }

@@ -20,9 +20,9 @@ namespace Tests
         public void JankenponMovesTheArrowPlaysARoundAndRunsTheTimer()
         {
             string output = GameRun.Run(Start + "show; press RightArrow; press RightArrow; press RightArrow; show; press LeftArrow; show; "
-                + "press Space; wait 40; show; wait 10; show; wait 600; show", "Jankenpon");
+                + "press Space; wait 40; show; wait 10; show; wait 600; show; wait 700; show", "Jankenpon");
             string[] s = Screens(output);
-            Assert.True(s.Length == 6, output);
+            Assert.True(s.Length == 7, output);
             Assert.Contains("EnemyHint0: [paper]", s[0]);
             Assert.Contains("WinCounter: \"Win : 0\"", s[0]);
             Assert.Contains("SelectionArrow: [arrow] (-2.4, -1)", s[0]);
@@ -35,6 +35,8 @@ namespace Tests
             Assert.Contains("EnemyHint0: [rock]", s[4]);
             float before = Number(Line(s[4], "TimerBar"), @"fill ([\d.]+)"), after = Number(Line(s[5], "TimerBar"), @"fill ([\d.]+)");
             Assert.InRange(before - after, 0.48f, 0.52f);
+            // Past its time the bar stays empty.
+            Assert.EndsWith(" fill 0", Line(s[6], "TimerBar"));
         }
 
         /// <summary>Rounds 0 to 9 with the scripted enemy hands 1 0 1 2 2 0 1 2 0 2 (0 rock, 1 paper,
@@ -91,6 +93,25 @@ namespace Tests
             Assert.Matches(@"^Dog: \[dog\] \(-2.6, -0.8\)( flipX)? <idle>", Line(s[6], "Dog"));
             Assert.Contains("<groundtake>", Line(s[6], "AtmaThrow"));
             Assert.NotEqual(Rot(s[6]), Rot(s[7]));
+
+            // The stick flies from the arrow at its angle with (segment + 1) * 1.3 units a second,
+            // under gravity 2 applied after each frame's step, and lands at y -0.92 (within the
+            // last frame's step).
+            float Landing(string armed, string landed)
+            {
+                float angle = Number(Line(armed, "ArrowDirection"), @"rot \(0, 0, ([\d.]+)\)") * MathF.PI / 180;
+                float speed = (Number(Line(armed, "AtmaThrow"), @"<prepare(\d)>") + 1) * 1.3f;
+                float vx = speed * MathF.Cos(angle), vy = speed * MathF.Sin(angle) + 1 / 30f;
+                float x = -1.8f + vx * (vy + MathF.Sqrt(vy * vy + 4 * 0.62f)) / 2;
+                float at = Number(Line(landed, "Stick"), @"\((-?[\d.]+),");
+                Assert.InRange(at, x - 0.05f, x + vx / 30 + 0.05f);
+                return at;
+            }
+            // The same angle, thrown on the third segment: farther.
+            string[] strong = Screens(GameRun.Run(Start + "wait 25; press Space; wait 17; show; press Space; wait 70; show", "FetchDog"));
+            Assert.Contains("<prepare2>", Line(strong[0], "AtmaThrow"));
+            Assert.Equal(Rot(s[3]), Rot(strong[0]));
+            Assert.True(Landing(strong[0], strong[1]) > Landing(s[3], s[5]) + 1);
         }
 
         /// <summary>After the angle is fixed the power segments run 0, 1, 2, 0...: 0.25 s each, the

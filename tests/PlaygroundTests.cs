@@ -127,8 +127,12 @@ namespace Tests
                 + "hold LeftArrow 100; wait 5; press Space; wait 8; show; press Space; wait 10; press Space; wait 5; press X; wait 5; show");
             Assert.Equal(new[] { "Icon: [Key]", "Icon: [Flashlight]", "Icon: [None]", "Icon: [Talk]", "Icon: [SpaceDive]" },
                 s[0].Where(l => l.StartsWith("Icon:")).Select(l => l.Substring(0, l.IndexOf(']') + 1)));
+            Assert.StartsWith("OptionLabel: \"None\"", Of(s[0], "OptionLabel"));
             Assert.StartsWith("OptionLabel: \"Talk\"", Of(s[1], "OptionLabel"));
             Assert.StartsWith("OptionLabel: \"Flashlight\"", Of(s[2], "OptionLabel"));
+            // The key went to Raya: the crate's menu holds only the flashlight.
+            Assert.Equal(new[] { "Icon: [None]", "Icon: [None]", "Icon: [Flashlight]", "Icon: [None]", "Icon: [None]" },
+                s[2].Where(l => l.StartsWith("Icon:")).Select(l => l.Substring(0, l.IndexOf(']') + 1)));
             string lines = output.Replace("\r", "");
             Assert.Contains("Raya_Flashlight\nFMOD start event:/SFX/Raya_NoThanks", lines);
             Assert.Contains("Raya_Key\nFMOD start event:/SFX/Raya_Key", lines);
@@ -165,8 +169,8 @@ namespace Tests
             Assert.EndsWith("flipX <idle>", Of(s[3], "Raya"));
             Assert.Null(Of(s[4], "StoryText"));
             Assert.EndsWith("<idle>", Of(s[4], "Atma"));
-            Assert.Equal(new[] { "Dialog: \"Playground/SAY.14\" (0, 0)", "Dialog: \"Playground/SAY.15\" (0, 0)" }, s[5].Where(l => l.StartsWith("Dialog:")));
-            Assert.Equal(2, s[5].Count(l => l.StartsWith("Name: \"Atma\"")));
+            Assert.Equal(new[] { "Dialog: \"Hi Atma! <b>Lovely</b> day.\" (0, 0)", "Dialog: \"Hello, Raya.\" (0, 0)" }, s[5].Where(l => l.StartsWith("Dialog:")));
+            Assert.Equal(new[] { "Name: \"Raya\"", "Name: \"Atma\"" }, s[5].Where(l => l.StartsWith("Name:")).Select(l => l.Substring(0, l.IndexOf(" (-"))));
         }
 
         [Fact]
@@ -175,7 +179,7 @@ namespace Tests
             var (output, s) = Play("message Shots; wait 15; show; wait 15; show; wait 15; show; wait 15; show; message Follow; wait 1; show; "
                 + "message Walkabout; wait 8; show; wait 7; show; wait 17; show; wait 28; show; wait 42; show; wait 15; show; "
                 + "message Vanish; wait 1; show; message Appear; wait 1; show; message Moves; wait 8; show; wait 7; show; "
-                + "message FlagWave; message Animate; wait 30; show");
+                + "message FlagWave; message Animate; wait 30; show; wait 120; message Moves; wait 30; show");
             string Cam(int i) => Of(s[i], "Main Camera");
             Assert.Equal(new[] { "Main Camera: (2.8, 0) size 2.5", "Main Camera: (1, 0.5) size 2.5", "Main Camera: (1, 0.5) size 2",
                 "Main Camera: (4, 0.5) size 2", "Main Camera: (0, 0.5) size 2" }, Enumerable.Range(0, 5).Select(Cam));
@@ -194,9 +198,11 @@ namespace Tests
             Assert.Equal("SpacediveFlowerTarget(Clone): [flower] (2.2, -0.22)", Of(s[14], "SpacediveFlowerTarget(Clone)"));
             Assert.Contains("flipX <walk>", Of(s[14], "Guard"));
             Assert.Contains("MovesDone", output);
-            Assert.Equal("Flag: [flag] (-0.5, 0.5) <clip 0>", Of(s[15], "Flag"));
-            Assert.DoesNotContain("FlagWaved", output);
+            Assert.Equal("Flag: [flag] (-0.5, 0.5) <clip wave>", Of(s[15], "Flag"));
+            Assert.Contains("FlagWaved", output);
             Assert.DoesNotContain("Animated", output);
+            // Run again, the relative patrol point is offset from where the guard now stands: on to the left.
+            Assert.EndsWith("flipX <walk>", Of(s[16], "Guard"));
         }
     }
 }

@@ -98,14 +98,17 @@ namespace Tests
         static string[] Eavesdrop(string scene)
         {
             string output = GameRun.Run("wait 5; press Space; wait 40; press Space; wait 2; show; wait 40; hold Space 30; show; wait 40; show; "
-                + "call Listener.toggleTalking; hold Space 120; show; wait 100; show; hold Space 10; wait 15; show", scene);
+                + "call Listener.toggleTalking; hold Space 120; show; wait 100; show; hold Space 10; wait 15; show; "
+                + "call Listener.toggleTalking; wait 100; hold Space 10; show", scene);
             string[] s = Screens(output);
-            Assert.True(s.Length == 6, output);
+            Assert.True(s.Length == 7, output);
             Assert.StartsWith("StoryText: \"\"", Line(s[0], "StoryText"));
             Assert.DoesNotContain("<", Line(s[0], "Listener"));
             Assert.Matches("#FFFFFF(E[6-9A-F]|F[0-E])$", Line(s[1], "StoryText"));
             Assert.Matches("#[0-9A-F]{6}00$", Line(s[2], "StoryText"));
             Assert.DoesNotMatch("#[0-9A-F]{8}$", Line(s[3], "StoryText"));
+            // Released while talking, no peek in the pause: the next round's first press shows its line.
+            Assert.DoesNotMatch("#[0-9A-F]{6}00$", Line(s[6], "StoryText"));
             return s;
         }
 

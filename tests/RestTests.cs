@@ -68,9 +68,10 @@ namespace Tests
         {
             string output = GameRun.Run(Boot + "call Statue.SetGrayscale 0.75; call Readout.Print Statue; call Smoke.PauseParticle; "
                 + "call Readout.Print Spark; call Smoke.PlayParticle; call Readout.Print Spark; call Paper.FadeEffect 1 2; wait 100; "
-                + "call Readout.Print Paper; wait 120; call Readout.Print Paper", "DecorScene");
+                + "call Readout.Print Paper; wait 120; call Readout.Print Paper; call Paper.FadeEffect 0.5 1; wait 120; call Readout.Print Paper", "DecorScene");
+            // Each fade ends at its target, in equal steps over its time.
             InOrder(output, "gray=0.75", "Readout Spark: active=True pos=(-3, 1) particles=paused", "Readout Spark: active=True pos=(-3, 1) particles=playing",
-                "Called fade effect", "change value 199", "burn=1");
+                "Called fade effect", "change value 199", "burn=1", "change value 99", "burn=0.5");
             Assert.Matches(@"Readout Paper: .* burn=0\.[3-7]", output);
         }
 

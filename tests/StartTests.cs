@@ -39,15 +39,18 @@ namespace Tests
         public void DoorClosesEyesPassesLoadingSceneAndArrivesWithTheMapApplied()
         {
             string data = GameRun.NewDataDir();
-            string output = GameRun.Run(ChooseEnglish + "wait 80; hold RightArrow 130; press Space; wait 10; show; wait 15; show; wait 30; show; message SaveHere; wait 2",
-                "BaseCamp", data);
+            string output = GameRun.Run(ChooseEnglish + "wait 80; hold RightArrow 130; press Space; wait 10; show; wait 15; show; wait 30; show; "
+                + "hold RightArrow 20; press Escape; call PauseSaveLoad.OpenSave; press DownArrow; press Space; press Space; wait 2", "BaseCamp", data);
             int eyes = At(output, "EyeTop: [eyelid] (3.99, 0.3)");
             int loading = At(output, "LoadingScreen: [loadingScreen]", eyes);
             int school = At(output, "FMOD start event:/BGM/School", eyes);
             int arrived = At(output, "FMOD start event:/SFX/Arrive_BaseCamp", loading);
             At(output, "Atma: [atma] (-1.8, -1.02)", arrived);
             Assert.True(school < loading);
-            Assert.Contains("\"mapName\":\"Classroom\"", File.ReadAllText(Path.Combine(data, "Slot1.sav")));
+            // Saved after walking on: the slot holds the save point the move made on arrival.
+            string slot = File.ReadAllText(Path.Combine(data, "Slot1.sav"));
+            Assert.Contains("\"mapName\":\"Classroom\"", slot);
+            Assert.Contains("\"playerPosition\":{\"x\":-1.8,\"y\":-1.02}", slot);
         }
 
         [Fact]

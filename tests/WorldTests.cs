@@ -84,11 +84,11 @@ namespace Tests
             Assert.DoesNotContain("Cloud", s[10]);
             Assert.DoesNotContain("Flash", s[10]);
 
-            // Arriving in rain: the rain ambience and no BGM; the Hill's own storm sky.
+            // Arriving in rain: the rain ambience and no BGM; the Hill has no storm sky of its own.
             Assert.Contains("FMOD stop event:/BGM/Town", s[10]);
             Assert.Contains("FMOD start event:/AMBN/Rain", s[10]);
             Assert.DoesNotContain("event:/BGM/Hill", output);
-            Assert.Contains("Sky: [hillSkyStorm]", s[11]);
+            Assert.Contains("Sky: [skyRainHeavy]", s[11]);
             Assert.Contains("Rain0: [rain] (0, 0) <rainHeavy>", s[11]);
 
             // The Cellar turns weather off: the manager is switched off.
@@ -101,12 +101,13 @@ namespace Tests
         [Fact]
         public void NavigatorFindsTheFewestGateWayAndShowsTheCatAtThePlayerOrAPlace()
         {
-            string output = Town("message InBaseCamp; message ToLibrary; message CatAtPlayer; wait 1; show; message CatAtWell; wait 1; show");
+            string output = Town("message InBaseCamp; message ToLibrary; message CatAtPlayer; wait 1; show; message CatAtWell; wait 1; show; message CatAtPlayer; wait 1; show");
             Assert.Contains("Yard/toBaseCamp > BaseCamp/toClassroom", output);
             Assert.Equal(new[] { "Navigator BaseCamp to Library: BaseCamp/toClassroom > Classroom/toLibrary" }, Ways(output));
             string[] s = Screens(output);
             Assert.Contains("CatNavigator: [cat] (0, -0.94)", s[0]);
             Assert.Contains("CatNavigator: [cat] (-3, -1)", s[1]);
+            Assert.Contains("CatNavigator: [cat] (0, -0.94)", s[2]);
         }
 
         [Fact]
@@ -173,7 +174,7 @@ namespace Tests
             Assert.Equal(new[] { "Watcher: [watcher] (4.5, -1.02)" }, Lines(s[5], "Watcher"));
             // Spacedive: the guard's flower shows, its scene loads, the player's flower blooms.
             Assert.Contains("StartSpacedive Guard GuardSpace", s[3]);
-            Assert.Contains("SpacediveFlowerTarget(Clone): [flower]", s[4]);
+            Assert.EndsWith("<bloom>", Lines(s[4], "SpacediveFlowerTarget(Clone): [flower]").Single());
             Assert.Contains("GuardSpaceSky: [innerSpace]", s[4]);
             Assert.Contains("SpacediveFlower: [flower] (0, -0.22) <bloom>", s[4]);
         }
@@ -197,24 +198,16 @@ namespace Tests
         static string[] Events(string output) => Lines(output, "FMOD start event:/SFX/Event").Select(l => l.Substring(22)).ToArray();
 
         [Fact]
-        public void EachReadyRunsOneRandomEventAndNoneTwiceWhileSomeHaveNotRun()
+        public void EachReadyRunsOneRandomEventEachRoundRunsAllAndTheOrderVaries()
         {
-            string output = Town("message NextEvent; wait 1; show; message NextEvent; wait 1; show; message NextEvent; wait 1; show");
+            string output = Town(string.Concat(Enumerable.Repeat("message NextEvent; wait 1; show; ", 24)));
             // Each one runs in the frame after its message, before the next show.
-            Assert.Equal(new[] { 1, 1, 1, 0 }, output.Split("--- screen ---").Select(x => Events(x).Length));
-            Assert.Equal(new[] { "EventBell", "EventDog", "EventKite" }, Events(output).OrderBy(e => e));
-        }
-
-        [Fact]
-        public void RandomEventListRefillsOnceAllHaveRun()
-        {
-            string output = Town(string.Concat(Enumerable.Repeat("message NextEvent; wait 1; ", 9)));
+            Assert.Equal(Enumerable.Repeat(1, 24).Append(0), output.Split("--- screen ---").Select(x => Events(x).Length));
             string[] events = Events(output);
-            Assert.Equal(9, events.Length);
-            for (int round = 0; round < 3; round++)
-            {
-                Assert.Equal(new[] { "EventBell", "EventDog", "EventKite" }, events.Skip(round * 3).Take(3).OrderBy(e => e));
-            }
+            string[] orders = Enumerable.Range(0, 8).Select(round => string.Join(" ", events.Skip(round * 3).Take(3))).ToArray();
+            Assert.All(orders, order => Assert.Equal(new[] { "EventBell", "EventDog", "EventKite" }, order.Split(' ').OrderBy(e => e)));
+            // Eight rounds in one order would be a one in 280,000 chance.
+            Assert.True(orders.Distinct().Count() > 1, string.Join("\n", orders));
         }
     }
 }

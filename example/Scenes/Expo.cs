@@ -15,12 +15,4 @@ namespace Example
             root.Add<ThankYouScreenOnStart>();
         }
     }
-
-    /// <summary>Host side: the thank-you scene's own wiring, which the game's scripts do not
-    /// contain: on start it shows ExpoManager's thank-you screen, whose Update then waits for a
-    /// key.</summary>
-    public class ThankYouScreenOnStart : MonoBehaviour
-    {
-        void Start() => ExpoManager.instance.thankYouScreen.gameObject.SetActive(true);
-    }
 }

@@ -104,7 +104,7 @@ namespace Example
             Map("Classroom", -3, 3, "event:/BGM/School", "event:/AMBN/School").transform.SetParent(root.transform);
             Door("BaseCampDoor", root.transform, -2.5f, "BaseCamp", "FromClassroom", InteractableObject_MoveScene.direct.RIGHT);
             Obj("FromBaseCamp", root.transform, -1.8f, -1.02f);
-            Arrivals(root.transform, "BaseCamp").AddBlock("SaveHere", "SaveHere").AddCommand<SaveCommand>().Set("index", 1);
+            Arrivals(root.transform, "BaseCamp");
             // A contact trigger where the player stands in BaseCamp's doorway, to show that the
             // player's collider is off while the scenes swap.
             GameObject trap = Obj("DoorwayTrap", root.transform, 4, -1.02f);

@@ -8,18 +8,6 @@ using static Example.Build;
 
 namespace Example
 {
-    /// <summary>Gives the session an item, as a pickup in the game would (InventoryManager.AddItem).</summary>
-    public class GiveItem : Command
-    {
-        public string item;
-
-        public override void OnEnter()
-        {
-            InventoryManager.AddItem(item);
-            Continue();
-        }
-    }
-
     /// <summary>
     /// A test ground for the player, interaction, dialogue and the scene commands: a wall, two
     /// surfaces, a sign, a crate, Raya, a bell, a puddle, a ball, a flag and a patrolling guard,
@@ -82,12 +70,14 @@ namespace Example
             fc.localizationId = "Playground";
             fc.gameObject.Add<StringVariable>(v => { v.Key = "PlayerName"; v.Value = "Atma"; v.Scope = VariableScope.Public; });
             Block b = fc.AddBlock("EnterFrom_Initializer", "EnterFrom_Initializer");
-            b.AddCommand<GiveItem>().item = "Key";
-            b.AddCommand<GiveItem>().item = "Flashlight";
+            b.AddCommand<AddItem>().item = Resources.Load<InteractionItemObject>("Interaction/Item/Key");
+            b.AddCommand<AddItem>().item = Resources.Load<InteractionItemObject>("Interaction/Item/Flashlight");
             Sound(fc.AddBlock("ReadSign", "ReadSign"), "Sign");
             Sound(fc.AddBlock("BellRang", "BellRang"), "Bell");
             Sound(fc.AddBlock("Raya_Talk_before", "Raya_Talk_before"), "Raya_Notice");
-            Sound(fc.AddBlock("Raya_Key", "Raya_Key"), "Raya_Key");
+            b = fc.AddBlock("Raya_Key", "Raya_Key");
+            Sound(b, "Raya_Key");
+            b.AddCommand<RemoveItem>().item = Resources.Load<InteractionItemObject>("Interaction/Item/Key");
             Sound(fc.AddBlock("Raya_NoItemInteraction", "Raya_NoItemInteraction"), "Raya_NoThanks");
             Sound(fc.AddBlock("CantDoInteraction", "CantDoInteraction"), "CantDo");
 
@@ -102,9 +92,12 @@ namespace Example
             b.AddCommand<ExpressionCommand>().Set("spaceCharacter", SpaceSay.CharSay.Atma).Set("expressionBalloon", ExpressionBalloonBox.Expression.Question);
             var say = b.AddCommand<SpaceSay>().Set("spaceCharacter", SpaceSay.CharSay.Raya).Set("rayaState", AnimationStateRaya.talk);
             say.storyText = "Hi {$PlayerName}! {sparkle}Lovely{/sparkle} day.";
+            say.itemId = 100;
             say.setCharDirection = true;
             say.facingLeft = true;
-            b.AddCommand<SpaceSay>().Set("spaceCharacter", SpaceSay.CharSay.Atma).Set("atmaState", AnimationStateAtma.talk).storyText = "Hello, Raya.";
+            say = b.AddCommand<SpaceSay>().Set("spaceCharacter", SpaceSay.CharSay.Atma).Set("atmaState", AnimationStateAtma.talk);
+            say.storyText = "Hello, Raya.";
+            say.itemId = 101;
             b.AddCommand<SetPlayerControl>().Set("IsControllable", true);
 
             b = fc.AddBlock("Shots", "Shots");
@@ -149,7 +142,8 @@ namespace Example
             b.AddCommand<SetNPCSpacediveFlowerVisibility>().Set("npc", raya.GetComponent<NPCController>()).Set("visible", true);
             Sound(b, "MovesDone");
             b = fc.AddBlock("FlagWave", "FlagWave");
-            b.AddCommand<SetTK2DAnimation>().SpriteToAnimate = flag;
+            var flagClips = Obj("FlagClips", r).Add<tk2dSpriteAnimation>(l => l.clips = new[] { new tk2dSpriteAnimationClip { name = "still" }, new tk2dSpriteAnimationClip { name = "wave" } });
+            b.AddCommand<SetTK2DAnimation>(c => c.SpriteToAnimate = flag).Set("library", flagClips).Set("clipID", 1);
             Sound(b, "FlagWaved");
             b = fc.AddBlock("Animate", "Animate");
             b.AddCommand<SetUniversalAnimation>().animator = props;

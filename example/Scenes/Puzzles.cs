@@ -98,7 +98,7 @@ namespace Example
         static void LibraryEavesdrop()
         {
             var e = Eavesdrop<libraryEavesdrop>("LibraryEavesdrop", "library",
-                new[] { "The exam is moved to Monday.", "Tell nobody yet." }, "standUp");
+                new[] { "The exam is moved to Monday.", "Tell nobody yet.", "Meet me after class." }, "standUp");
             Transform root = e.transform.parent;
             e.Set("guruAnim", Anim("Teacher", root, "teacher", 1, -1, "talk", "toTalk"));
             e.Set("marinAnim", Anim("Marin", root, "marin", 2, -1, "listen", "toListen"));
@@ -108,7 +108,7 @@ namespace Example
         static void SotoAyamEavesdropping()
         {
             var e = Eavesdrop<SotoAyamEavesdropping>("SotoAyamEavesdropping", "soto",
-                new[] { "Did you hear about the new girl?", "She sits by the window." }, "standUp");
+                new[] { "Did you hear about the new girl?", "She sits by the window.", "She likes the library." }, "standUp");
             Transform root = e.transform.parent;
             e.Set("luluAnim", Anim("Lulu", root, "lulu", 1, -1, "idle", "talk"));
             e.Set("friend1Anim", Anim("Friend1", root, "friend1", 2, -1, "watch"));

@@ -28,10 +28,9 @@ namespace Example
         static void Sky(Transform parent, params string[] own)
         {
             var sky = SpriteObj("Sky", parent, null, 0, 0.5f).gameObject.Add<SkyBackground>();
-            if (own.Length == 0) return;
-            sky.customSkyNormal = Art(own[0]);
-            sky.customSkyRainNormal = Art(own[1]);
-            sky.customSkyRainHeavy = Art(own[2]);
+            if (own.Length > 0) sky.customSkyNormal = Art(own[0]);
+            if (own.Length > 1) sky.customSkyRainNormal = Art(own[1]);
+            if (own.Length > 2) sky.customSkyRainHeavy = Art(own[2]);
         }
 
         static RoomReference Room(string room) => new RoomReference { room = room };
@@ -136,7 +135,7 @@ namespace Example
         {
             GameObject root = GameScenes.Root("HillRoot");
             GameScenes.Map("Hill", -4, 4, "event:/BGM/Hill", "event:/AMBN/Hill").transform.SetParent(root.transform);
-            Sky(root.transform, "hillSky", "hillSkyRain", "hillSkyStorm");
+            Sky(root.transform, "hillSky", "hillSkyRain");
             MoveTo(Obj("Flowchart", root.transform).Add<Flowchart>(), "Cellar");
         }
 

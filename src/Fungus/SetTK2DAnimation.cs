@@ -14,12 +14,17 @@ namespace Fungus
         [SerializeField] int clipID = 0;
         
         /// <summary>
-        /// Plays the animator's default clip; library and clipID go unused, and Continue is never
-        /// called, so the block waits here.
+        /// Plays clip clipID of library (of the animator's own library when none is set), then
+        /// continues the block.
         /// </summary>
         public override void OnEnter()
         {
-            SpriteToAnimate.Play();
+            if (library != null)
+            {
+                SpriteToAnimate.Library = library;
+            }
+            SpriteToAnimate.Play(SpriteToAnimate.Library.GetClipByIndex(clipID));
+            Continue();
         }
 
         public override string GetSummary()

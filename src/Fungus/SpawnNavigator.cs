@@ -24,11 +24,9 @@ namespace Fungus
                 // runs.
                 position = com.alvaren.asftu.PlayerController.instance.transform.position;
 
-                // A zero customY means unset; the first run sets it to 0.1, so later runs use y =
-                // 0.1 instead of the player offset.
+                // A zero customY means unset: the navigator goes just above the player.
                 if (customY == 0f)
                 {
-                    customY = 0.1f;
                     position.y += 0.085f;
                 }
                 else

@@ -56,7 +56,9 @@ namespace UnityEngine.UI
         public Sprite overrideSprite;
         public Type type;
         public FillMethod fillMethod;
-        public float fillAmount = 1f;
+        float fill = 1f;
+        /// <summary>Kept within 0..1, as the engine does.</summary>
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
         public bool preserveAspect;
         public bool fillClockwise = true;
         public int fillOrigin;

@@ -1,25 +1,37 @@
 // Stand-in for 2D Toolkit (tk2dSpriteAnimator, tk2dSpriteAnimation, namespace
-// tk2dRuntime.TileMap): a plain stand-in. The animator only remembers that it plays its default
-// clip; no frames are shown.
+// tk2dRuntime.TileMap): a plain stand-in. A library holds named clips; the animator only
+// remembers which clip it plays; no frames are shown.
+using System;
 using UnityEngine;
 
-/// <summary>A library of sprite clips; src only refers to it.</summary>
-public class tk2dSpriteAnimation : MonoBehaviour { }
+/// <summary>A library of sprite clips.</summary>
+public class tk2dSpriteAnimation : MonoBehaviour
+{
+    public tk2dSpriteAnimationClip[] clips = new tk2dSpriteAnimationClip[0];
+
+    /// <summary>Null when the index is out of range.</summary>
+    public tk2dSpriteAnimationClip GetClipByIndex(int index) => index >= 0 && index < clips.Length ? clips[index] : null;
+}
+
+[Serializable]
+public class tk2dSpriteAnimationClip
+{
+    public string name;
+}
 
 public class tk2dSpriteAnimator : MonoBehaviour
 {
     public tk2dSpriteAnimation Library;
-    public int DefaultClipId;
 
     /// <summary>Whether a clip is playing, and which.</summary>
     public bool Playing;
-    public int CurrentClipId;
+    public tk2dSpriteAnimationClip CurrentClip;
 
-    /// <summary>Plays the default clip from its start.</summary>
-    public void Play()
+    /// <summary>Plays the clip from its start.</summary>
+    public void Play(tk2dSpriteAnimationClip clip)
     {
-        CurrentClipId = DefaultClipId;
-        Playing = true;
+        CurrentClip = clip;
+        Playing = clip != null;
     }
 }
 
