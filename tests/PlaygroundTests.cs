@@ -29,6 +29,9 @@ namespace Tests
             return at;
         }
 
+        /// <summary>The interaction menu's icons on a screen dump, left to right, without positions.</summary>
+        static string[] Icons(string[] screen) => screen.Where(l => l.StartsWith("Icon:")).Select(l => l.Substring(0, l.IndexOf(']') + 1)).ToArray();
+
         static int Count(string text, string part) => (text.Length - text.Replace(part, "").Length) / part.Length;
 
         [Fact]
@@ -91,8 +94,7 @@ namespace Tests
                 + "wait 25; show; wait 10; show; wait 15; show; hold RightArrow 40; wait 20; show");
             Assert.Equal("InteractiveBalloon: [balloonInteract] (1, -0.32)", Of(s[0], "InteractiveBalloon"));
             Assert.Contains("Interacted\nFMOD start event:/SFX/Sign", output.Replace("\r", ""));
-            Assert.Equal(new[] { "Icon: [Flashlight]", "Icon: [None]", "Icon: [Talk]", "Icon: [SpaceDive]", "Icon: [Key]" },
-                s[1].Where(l => l.StartsWith("Icon:")).Select(l => l.Substring(0, l.IndexOf(']') + 1)));
+            Assert.Equal(new[] { "Icon: [Flashlight]", "Icon: [None]", "Icon: [Talk]", "Icon: [SpaceDive]", "Icon: [Key]" }, Icons(s[1]));
             Assert.StartsWith("OptionLabel: \"Talk\"", Of(s[1], "OptionLabel"));
             Assert.True(output.IndexOf("FMOD start event:/SFX/Raya_Notice") > output.IndexOf("Raya_Talk\n"), output);
             Assert.Equal("Atma: [atma] (1.6, -1.02) <idle>", Of(s[2], "Atma"));
@@ -125,14 +127,12 @@ namespace Tests
             var (output, s) = Play("hold RightArrow 60; wait 5; press Space; wait 8; press LeftArrow; wait 8; show; press LeftArrow; wait 2; press Space; wait 10; "
                 + "press Space; wait 8; press RightArrow; press RightArrow; wait 8; show; press LeftArrow; press LeftArrow; press LeftArrow; wait 2; press Space; wait 10; "
                 + "hold LeftArrow 100; wait 5; press Space; wait 8; show; press Space; wait 10; press Space; wait 5; press X; wait 5; show");
-            Assert.Equal(new[] { "Icon: [Key]", "Icon: [Flashlight]", "Icon: [None]", "Icon: [Talk]", "Icon: [SpaceDive]" },
-                s[0].Where(l => l.StartsWith("Icon:")).Select(l => l.Substring(0, l.IndexOf(']') + 1)));
+            Assert.Equal(new[] { "Icon: [Key]", "Icon: [Flashlight]", "Icon: [None]", "Icon: [Talk]", "Icon: [SpaceDive]" }, Icons(s[0]));
             Assert.StartsWith("OptionLabel: \"None\"", Of(s[0], "OptionLabel"));
             Assert.StartsWith("OptionLabel: \"Talk\"", Of(s[1], "OptionLabel"));
             Assert.StartsWith("OptionLabel: \"Flashlight\"", Of(s[2], "OptionLabel"));
             // The key went to Raya: the crate's menu holds only the flashlight.
-            Assert.Equal(new[] { "Icon: [None]", "Icon: [None]", "Icon: [Flashlight]", "Icon: [None]", "Icon: [None]" },
-                s[2].Where(l => l.StartsWith("Icon:")).Select(l => l.Substring(0, l.IndexOf(']') + 1)));
+            Assert.Equal(new[] { "Icon: [None]", "Icon: [None]", "Icon: [Flashlight]", "Icon: [None]", "Icon: [None]" }, Icons(s[2]));
             string lines = output.Replace("\r", "");
             Assert.Contains("Raya_Flashlight\nFMOD start event:/SFX/Raya_NoThanks", lines);
             Assert.Contains("Raya_Key\nFMOD start event:/SFX/Raya_Key", lines);

@@ -70,14 +70,15 @@ namespace Example
             fc.localizationId = "Playground";
             fc.gameObject.Add<StringVariable>(v => { v.Key = "PlayerName"; v.Value = "Atma"; v.Scope = VariableScope.Public; });
             Block b = fc.AddBlock("EnterFrom_Initializer", "EnterFrom_Initializer");
-            b.AddCommand<AddItem>().item = Resources.Load<InteractionItemObject>("Interaction/Item/Key");
+            var key = Resources.Load<InteractionItemObject>("Interaction/Item/Key");
+            b.AddCommand<AddItem>().item = key;
             b.AddCommand<AddItem>().item = Resources.Load<InteractionItemObject>("Interaction/Item/Flashlight");
             Sound(fc.AddBlock("ReadSign", "ReadSign"), "Sign");
             Sound(fc.AddBlock("BellRang", "BellRang"), "Bell");
             Sound(fc.AddBlock("Raya_Talk_before", "Raya_Talk_before"), "Raya_Notice");
             b = fc.AddBlock("Raya_Key", "Raya_Key");
             Sound(b, "Raya_Key");
-            b.AddCommand<RemoveItem>().item = Resources.Load<InteractionItemObject>("Interaction/Item/Key");
+            b.AddCommand<RemoveItem>().item = key;
             Sound(fc.AddBlock("Raya_NoItemInteraction", "Raya_NoItemInteraction"), "Raya_NoThanks");
             Sound(fc.AddBlock("CantDoInteraction", "CantDoInteraction"), "CantDo");
 
