@@ -61,9 +61,8 @@ public class BookMenuSectionCollectible : BookMenuSection
             itemObject.icon.sprite = CollectibleManager.items[i].icon;
             itemObject.Init(this, i);
         }
-        // Integer division happens before Ceil: 45 items gives 1 / 1 = 1, and fewer than 30 gives
-        // 1 / 0, which is infinity.
-        scrollbarValuePerPage = 1 / Mathf.Ceil((CollectibleManager.items.Length / 30));
+        // Integer division happens before Ceil: 45 items gives 1 / 1 = 1; fewer than 30 divide by 1.
+        scrollbarValuePerPage = 1 / Mathf.Max(1, Mathf.Ceil((CollectibleManager.items.Length / 30)));
         // Last sibling so the cursor draws above the item icons.
         cursor.transform.SetAsLastSibling();
     }

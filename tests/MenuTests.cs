@@ -225,14 +225,17 @@ namespace Tests
         }
 
         [Fact]
-        public void CollectibleCursorStopsAtTheRowEndAndOnTheLastRow()
+        public void CollectibleCursorStopsAtTheRowEndAndOnTheLastRowWithTheScrollbarAtTheTop()
         {
             // Five items fill the one row: Down on the last row stays there.
             string output = GameRun.Run(Boot + "message FindTreasures; wait 5; press P; wait 30; click CollectibleButton; wait 20; "
-                + "press RightArrow; press RightArrow; press RightArrow; press RightArrow; press RightArrow; show; "
+                + "call CollectibleScrollbar.get_value; press RightArrow; call CollectibleScrollbar.get_value; "
+                + "press RightArrow; press RightArrow; press RightArrow; press RightArrow; show; "
                 + "press DownArrow; show; press LeftArrow; show; press DownArrow; show; press RightArrow; show; press UpArrow; show", "BaseCamp");
             string[] names = Screens(output).Skip(1).Select(x => Lines(x, "CollectibleName").Single().Split('"')[1]).ToArray();
             Assert.Equal(new[] { "Stamp", "Stamp", "Shell", "Shell", "Stamp", "Stamp" }, names);
+            // Under 30 items the scrollbar stays at the top, on opening and after a move.
+            Assert.Equal(new[] { "CollectibleScrollbar.get_value: 1", "CollectibleScrollbar.get_value: 1" }, Lines(output, "CollectibleScrollbar."));
             Assert.DoesNotContain("Exception", output);
         }
     }

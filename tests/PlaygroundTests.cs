@@ -200,7 +200,10 @@ namespace Tests
             Assert.Contains("MovesDone", output);
             Assert.Equal("Flag: [flag] (-0.5, 0.5) <clip wave>", Of(s[15], "Flag"));
             Assert.Contains("FlagWaved", output);
-            Assert.DoesNotContain("Animated", output);
+            // The animator plays the selected clip at once and the block goes on after its 2 s.
+            Assert.Equal("Props: [props] (3, 0.5) <spin>", Of(s[15], "Props"));
+            int animated = output.IndexOf("/SFX/Animated");
+            Assert.True(animated > ScreenAt(output, 15) && animated < ScreenAt(output, 16));
             // Run again, the relative patrol point is offset from where the guard now stands: on to the left.
             Assert.EndsWith("flipX <walk>", Of(s[16], "Guard"));
         }

@@ -63,7 +63,8 @@ namespace Example
 
             SpriteRenderer ball = SpriteObj("Ball", r, "ball", 5, 0);
             var flag = SpriteObj("Flag", r, "flag", -0.5f, 0.5f).gameObject.Add<tk2dSpriteAnimator>();
-            var props = Obj("Props", r).Add<AnimatorData>();
+            var props = SpriteObj("Props", r, "props", 3, 0.5f).gameObject.Add<AnimatorData>();
+            props.gameObject.Add<Animator>();
             NPCController guard = Npc(SpriteObj("Guard", r, "guard", 6, Ground).gameObject, true, 5.5f, 6.5f);
 
             Flowchart fc = Obj("Flowchart", r).Add<Flowchart>();
@@ -147,7 +148,8 @@ namespace Example
             b.AddCommand<SetTK2DAnimation>(c => c.SpriteToAnimate = flag).Set("library", flagClips).Set("clipID", 1);
             Sound(b, "FlagWaved");
             b = fc.AddBlock("Animate", "Animate");
-            b.AddCommand<SetUniversalAnimation>().animator = props;
+            b.AddCommand<SetUniversalAnimation>(c => { c.animator = props; c.clips = new[] { new AnimationClip { name = "rest" }, new AnimationClip { name = "spin" } }; c.selectedAnimation = 1; })
+                .Set("duration", 2f);
             Sound(b, "Animated");
         }
 

@@ -1,9 +1,11 @@
+using System.Collections;
 using UnityEngine;
 
 namespace Fungus
 {
     /// <summary>
-    /// Command whose OnEnter does nothing and whose summary is empty.
+    /// Command that plays the selected clip on the Animator of the chosen object, then waits
+    /// duration seconds. Its summary is empty.
     /// </summary>
     [CommandInfo(category:  "Animation",
         commandName: "Animate Animator",
@@ -16,11 +18,17 @@ namespace Fungus
         public int selectedAnimation;
         [SerializeField] private float duration;
        
-        /// <summary>
-        /// No Continue is called, so a block running this command does not move on.
-        /// </summary>
         public override void OnEnter()
         {
+            if (selectedAnimation >= 0 && selectedAnimation < clips.Length)
+                animator.GetComponent<Animator>().Play(clips[selectedAnimation].name);
+            StartCoroutine(Waiting());
+        }
+
+        IEnumerator Waiting()
+        {
+            yield return new WaitForSeconds(duration);
+            Continue();
         }
 
         public override string GetSummary()
