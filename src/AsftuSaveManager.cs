@@ -227,7 +227,7 @@ public class AsftuSaveManager
 			tmp = fungusSaveDataList[i];
 			if (tmp != null && tmp.Key == key)
 			{
-				fungusSaveDataList.RemoveAt(i);
+				fungusSaveDataList[i] = null;
 				return;
 			}
 		}

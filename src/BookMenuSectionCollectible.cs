@@ -195,7 +195,7 @@ public class BookMenuSectionCollectible : BookMenuSection
                 {
                     // When the same row is past the end on the new page, the cursor moves up to
                     // the last row that exists.
-                    currentY = Mathf.FloorToInt((itemObjects.Count - ((itemObjectPages.Count - 1) * maxItemPerPage)) / (float)column);
+                    currentY = Mathf.FloorToInt((itemObjects.Count - 1 - ((itemObjectPages.Count - 1) * maxItemPerPage)) / (float)column);
                 }
             }
             else

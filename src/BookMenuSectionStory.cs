@@ -36,7 +36,7 @@ public class BookMenuSectionStory : BookMenuSection
         }
 
         // Starting at -1 makes MovePageForward search from page 0 and land on the first collected
-        // page; if none is collected, currentPage stays -1.
+        // page; if none is collected, currentPage stays -1 and the section opens on page 0.
         currentPage = -1;
         MovePageForward();
         base.InitOverride();
@@ -48,7 +48,7 @@ public class BookMenuSectionStory : BookMenuSection
         base.OpenOverride();
 
         // setup bullet
-        for (int i = 1; i < bulletList.Length; i++)
+        for (int i = 0; i < bulletList.Length; i++)
         {
             if (NirmalaStoryManager.CheckIfPageUnlocked(i)) { bulletList[i].sprite = bulletSpriteUnLocked; }
             else { bulletList[i].sprite = bulletSpriteLocked; }
@@ -57,7 +57,7 @@ public class BookMenuSectionStory : BookMenuSection
         // Rebuild the layout first so the bullet positions are final before SelectPage moves the
         // cursor onto one.
         LayoutRebuilder.ForceRebuildLayoutImmediate(bulletList[0].transform.parent.GetComponent<RectTransform>());
-        SelectPage(currentPage);
+        SelectPage(Mathf.Max(currentPage, 0));
         bookMenu.ShowBottomButtonLegend(ButtonLegendManager.KeyCode.Cancel, "BACK");
         bookMenu.ShowBottomButtonLegend(ButtonLegendManager.KeyCode.Arrow, "CHANGE");
     }

@@ -31,8 +31,11 @@ public class CineManager : MonoBehaviour
     void Init()
     {
         cmBrain = GetComponent<CinemachineBrain>();
-        vcamTransposer = vcam.GetCinemachineComponent<CinemachineFramingTransposer>();
-        confiner = vcam.GetComponent<CinemachineConfiner>();
+        if (vcam)
+        {
+            vcamTransposer = vcam.GetCinemachineComponent<CinemachineFramingTransposer>();
+            confiner = vcam.GetComponent<CinemachineConfiner>();
+        }
     }
 
     void Start()

@@ -165,7 +165,7 @@ public class DialogBox : SayDialog
         float value = position.x;
         value *= 100;
 
-        float remainder = value % 3;
+        float remainder = Mathf.Repeat(value, 3);
 
         if (remainder < 1.5f)
             value -= remainder;
@@ -220,8 +220,8 @@ public class DialogBox : SayDialog
 
                  // Hides the pointer when it falls outside the panel's horizontal span after
                  // clamping.
-                 if (pointer.transform.position.x < GetComponent<RectTransform>().TransformPoint(expander.rect.min).x ||
-                    pointer.transform.position.x > GetComponent<RectTransform>().TransformPoint(expander.rect.max).x)
+                 if (pointer.transform.position.x < dialogPanel.TransformPoint(expander.rect.min).x ||
+                    pointer.transform.position.x > dialogPanel.TransformPoint(expander.rect.max).x)
                 {
                     UpdatePointerVisibility(false);
                 }

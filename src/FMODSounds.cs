@@ -88,6 +88,7 @@ public class FMODSounds : MonoBehaviour
         if (currentBGM != "")
         {
             bgmInstance.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+            bgmInstance.release();
             currentBGM = "";
         }
     }
@@ -110,6 +111,7 @@ public class FMODSounds : MonoBehaviour
         if (currentAmbience != "")
         {
             ambInstance.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+            ambInstance.release();
             currentAmbience = "";
         }
     }

@@ -75,17 +75,12 @@ public class LayoutMaxSize : LayoutElement{
 					isAnyChildFound = false;
 				}
 
-				// With no RectTransform children there is no extent to compare, so the current
-				// preferred size is kept.
-				if (isAnyChildFound) {
-					return;
-				}
-
 				float contentSize = Mathf.Abs (topMostPos - bottomMostPos);
 
 				// When the content fits below the cap the cap is released, letting the element
-				// shrink to its content.
-				if (preferredHeight > contentSize) {
+				// shrink to its content. With no RectTransform children there is no extent to
+				// compare, so the current preferred size is kept and the width pass still runs.
+				if (!isAnyChildFound && preferredHeight > contentSize) {
 					preferredHeight = -1;
 				}
 			}

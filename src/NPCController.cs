@@ -87,11 +87,9 @@ public class NPCController : MonoBehaviour
 
 
         if (isWait) {
-            if (waitTimer > 0) {
-                waitTimer -= Time.deltaTime;
-                if (waitTimer <= 0) {
-                    EndWait();
-                }
+            waitTimer -= Time.deltaTime;
+            if (waitTimer <= 0) {
+                EndWait();
             }
         }
         else { 

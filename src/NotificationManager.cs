@@ -51,7 +51,8 @@ public class NotificationManager : MonoBehaviour
     public void Reset()
     {
         queue = new Queue<NotificationObject>();
-        state = State.WaitingForQueue;
+        // A notification holding on screen keeps its state, so it still slides out.
+        if (state != State.WaitingAnimationOut) state = State.WaitingForQueue;
     }
 
     public void AddNotification(string label, Sprite icon)

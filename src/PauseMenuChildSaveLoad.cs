@@ -72,6 +72,8 @@ public class PauseMenuChildSaveLoad : PauseMenuChild
 
     protected override void OpenOverride(bool reset = true)
     {
+        // The slot selected when the list last closed is cleared before the list starts again at 0.
+        saveSlotList[selectedSlotIndexPrevious].SetNotSelected();
         selectedSlotIndex = 0;
         selectedSlotIndexPrevious = 0;
         // Shows from the top before selecting, since SelectSlot measures from the first visible

@@ -131,9 +131,7 @@ public class PauseMenuChildSettings : PauseMenuChildVerticalList
         if(option == defaultOption)
         {
             ResolutionManager.ChangeResolution(ResolutionManager.FindLargestIndexResolution());
-            // The returned IEnumerator is not started, so no display-mode change happens from this
-            // call.
-            DoChangeDisplay(true);
+            StartCoroutine(DoChangeDisplay(true));
 
             AsftuSaveManager.Instance.mainData.masterSoundVolume = 1;
             AsftuSaveManager.Instance.mainData.masterMusicVolume = 1;
@@ -297,8 +295,8 @@ public class PauseMenuChildSettings : PauseMenuChildVerticalList
 
     IEnumerator DoChangeDisplay(bool fullscreen)
     {
-        // Keeps the current screen resolution and only switches the fullscreen flag.
-        Resolution currentResolution = Screen.currentResolution;
+        // Keeps the chosen resolution and only switches the fullscreen flag.
+        Resolution currentResolution = ResolutionManager.Resolutions[ResolutionManager.indexResolution];
         int width = currentResolution.width;
         int height = currentResolution.height;
 

@@ -109,7 +109,7 @@ public class PlayerAutomatedController : MonoBehaviour
         player.transform.DOMoveX(xPos, desiredTime).SetEase(Ease.Linear);
         // Waits as long as the tween, so Idle plays only after the player arrives.
         yield return new WaitForSeconds(desiredTime);
-        playerAnim.Play("Idle");
+        playerAnim.Play("idle");
 
         if (!isFacingRight)
         {

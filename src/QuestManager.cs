@@ -48,12 +48,12 @@ public static class QuestManager
         QuestSaveData questDataSave = activeTodoList[index];
         questDataSave.progress += progress;
 
-        // There is no completed-check before adding, so each progress call after completion adds
-        // the quest to completedTodoList again.
+        // A completed quest moves from the active list to completedTodoList, so it is added once.
         if (questDataSave.questData.CheckComplete(questDataSave.progress))
         {
             // Completed
             completedTodoList.Add(questDataSave.questData);
+            activeTodoList.RemoveAt(index);
         }
     }
 

@@ -65,12 +65,13 @@ public class RebirthManager : MonoBehaviour
         if(textIndex < creditTextList.Count)
         {
             // Line 0 uses a step of 6 and the other lines use creditTextDeltaY. With start -1 and
-            // delta -2, line 0 appears once the character is below -1, and line 3 below 5.
+            // delta -2, line 0 appears once the character is below -1, and line 3 below -7.
             float sub = textIndex == 0 ? 6 : creditTextDeltaY;
-            if (atmaFlyAnimator.transform.position.y - 0.3f <= creditTextStartPosY - sub * textIndex)
+            if (atmaFlyAnimator.transform.position.y - 0.3f <= creditTextStartPosY + sub * textIndex)
             {
                 // The first and last credit lines (indexes 0 and 10) stay on screen for 3.5 units
-                // of fall; the others use creditTextDeltaDisappearY.
+                // of fall; the others use creditTextDeltaDisappearY; a line fades sooner if the
+                // next one appears first.
                 nextTargetYForDisappear = atmaFlyAnimator.transform.position.y - (textIndex == 0 || textIndex == 10 ? 3.5f : creditTextDeltaDisappearY);
                 // Even lines use the right-side prefab and odd lines the left.
                 TextMeshProUGUI prefab = textIndex % 2 == 0 ? creditTextRightPrefab : creditTextLeftPrefab;
@@ -79,13 +80,18 @@ public class RebirthManager : MonoBehaviour
                 newText.gameObject.SetActive(true);
                 newText.DOFade(1, 0.8f);
                 newText.transform.parent = creditTextRightPrefab.transform.parent;
+                // A line still shown when the next one appears fades out now.
+                if (lastText != null)
+                {
+                    lastText.transform.parent = creditTextContainer;
+                    lastText.DOFade(0, 2.7f);
+                }
                 lastText = newText;
                 textIndex++;
             }
         }
 
-        // Only the newest line is faded. If a new line appears before the previous one's fade
-        // point, the previous line is never faded out.
+        // The newest line fades at its fade point; an older one has faded when the next appeared.
         if(atmaFlyAnimator.transform.position.y - 0.3f <= nextTargetYForDisappear)
         {
             if (lastText != null)

@@ -57,7 +57,7 @@ public class RotatingPuzzle_Door : MonoBehaviour
     
     public void RotateCCW(leverRotate.ROTATEPOWER rotatePower)
     {
-        this.doorObject.transform.DOLocalRotate
+        this.doorObject.transform.DORotate
             (new Vector3(doorObject.transform.eulerAngles.x, doorObject.transform.eulerAngles.y - 90 * (int)rotatePower, doorObject.transform.eulerAngles.z), timeToRotate);
         // Adding 4 keeps the value non-negative before the modulo, e.g. (0-3+4)%4 = 1.
         currentFace = (currentFace - (int)rotatePower + 4) % 4;

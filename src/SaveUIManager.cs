@@ -25,8 +25,8 @@ public class SaveUIManager : MonoBehaviour
 
     void Awake()
     {
-        // Sets localPosition but reads the world x position.
-        transform.localPosition = new Vector2(transform.position.x, initialPos);
+        // Keeps the local x and moves the panel to its hidden height.
+        transform.localPosition = new Vector2(transform.localPosition.x, initialPos);
         slotImage = new Image[slot.Length];
         for (int i = 0; i < slot.Length; i++)
         {
@@ -62,13 +62,12 @@ public class SaveUIManager : MonoBehaviour
     {
         if (!isActive) return;
         if (isSliding) return;
-        // The cast reads the control as pressed. There is no repeat delay, so a held direction
-        // moves one slot per frame.
-        if ((OneAxisInputControl)InputManager.instance.spacejoy.Up)
+        // One slot per press; holding a direction does not repeat.
+        if (InputManager.instance.spacejoy.Up.WasPressed)
         {
             ChangeSlot(false);
         }
-        else if ((OneAxisInputControl)InputManager.instance.spacejoy.Down)
+        else if (InputManager.instance.spacejoy.Down.WasPressed)
         {
             ChangeSlot(true);
         }
@@ -136,6 +135,7 @@ public class SaveUIManager : MonoBehaviour
 
     public void HideUI()
     {
+        isActive = false;
         transform.DOMoveY(initialPos, 1)
             .SetEase(Ease.OutBack);
     }

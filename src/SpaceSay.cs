@@ -271,8 +271,9 @@ public class SpaceSay : BaseSpaceSay, SpreadsheetFungusCommandConverter
                 break;
 
             case CharSay.Npc:
-                // For an NPC, column 0 is also used as the name of the scene object to find.
-                charPos = GameObject.Find(command.GetArg(0)).transform;
+                // For an NPC, column 0 is also used as the name of the scene object to find; with
+                // none of that name the line has no speaker transform.
+                charPos = GameObject.Find(command.GetArg(0))?.transform;
                 break;
         }
 

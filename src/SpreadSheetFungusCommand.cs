@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -32,18 +33,18 @@ public class SpreadSheetFungusCommand
     }
 
     /// <summary>
-    /// An empty or unparsable value gives 0.
+    /// An empty or unparsable value gives 0; the sheet writes decimals with a dot.
     /// </summary>
     public float GetArgAsFloat(int index)
     {
-        float.TryParse(GetArg(index), out float value);
+        float.TryParse(GetArg(index), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float value);
 
         return value;
     }
 
     /// <summary>
-    /// Only "true", ignoring case and surrounding spaces, counts as true; any other text present
-    /// gives false, and the default applies only when the column is missing.
+    /// Only "true", ignoring case and surrounding spaces, counts as true; any other text present,
+    /// or a stored null, gives false, and the default applies only when the column is missing.
     /// </summary>
     public bool GetArgAsBool(int index, bool defaultValue = true)
     {
@@ -51,7 +52,7 @@ public class SpreadSheetFungusCommand
         if (args.ContainsKey(index))
         {
             boolText = args[index];
-            boolText = boolText.Trim().ToLower();
+            boolText = boolText?.Trim().ToLower();
             UnityEngine.Debug.Log(boolText);
             return boolText == "true";
         }

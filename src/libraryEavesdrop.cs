@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 using Fungus;
 
-[RequireComponent(typeof(AudioClip))]
+[RequireComponent(typeof(AudioSource))]
 public class libraryEavesdrop : EventMainCharControl
 {
     [SerializeField]

@@ -15,11 +15,12 @@ namespace Tests
         public void CollectibleIsAnnouncedOnceSlidingInHoldingOutThenPausingBeforeTheNext()
         {
             string[] s = Screens(GameRun.Run(Boot + "message FindFeather; message FindShell; message FindFeather; "
-                + "wait 5; show; wait 15; show; wait 50; show; wait 40; show; wait 70; show", "Collection"));
+                + "wait 5; show; wait 15; show; wait 50; show; wait 40; show; call NotificationManager.Reset; wait 70; show", "Collection"));
             Assert.Matches(@"Label: ""Feather"" \((3[3-9]\d|4[01]\d)", s[0]);
             Assert.Contains("Label: \"Feather\" (320, 200)", s[1]);
             Assert.DoesNotContain("Label", s[2]);
             Assert.Contains("Label: \"Shell\" (320, 200)", s[3]);
+            // Reset while it holds: it still slides out.
             Assert.DoesNotContain("Label", s[4]);
         }
 
@@ -70,6 +71,10 @@ namespace Tests
             InGame.Run("message PetCat; wait 1");
             Assert.Equal(3, cat.progress);
             Assert.Contains(cat.questData, QuestManager.completedTodoList);
+            // Completed, it leaves the active list and is listed once, however often it is done again.
+            InGame.Run("message PetCat; message PetCat; wait 1");
+            Assert.DoesNotContain(cat, QuestManager.activeTodoList);
+            Assert.Single(QuestManager.completedTodoList, cat.questData);
         }
 
         [Fact]

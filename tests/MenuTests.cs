@@ -89,7 +89,9 @@ namespace Tests
 
             string second = GameRun.Run("wait 5; show; press Space; wait 150; " + OpenSettings + "wait 1; show", null, data);
             s = Screens(second);
-            Assert.Contains("LanguageName: \"Indonesian\"", s[1]);
+            // The saved language is kept: no language screen, the splash comes at once.
+            Assert.DoesNotContain("LanguageName", s[1]);
+            Assert.Contains("SplashImage: [splash]", s[1]);
             Assert.Contains("FMOD bus bus:/SFX volume 0.8", s[0]);
             Assert.Contains("FMOD bus bus:/MUSIC volume 0.9", s[0]);
             Assert.Contains("ResolutionValue: \"1024x576\"", s[2]);
@@ -100,8 +102,11 @@ namespace Tests
         public void ResolutionsKeepOnlyWideScreensAndWrapBothWays()
         {
             string output = GameRun.Run(Boot + OpenSettings + "wait 1; show; "
-                + string.Concat(Enumerable.Repeat("press LeftArrow; show; ", 5)) + "press RightArrow; show", "BaseCamp");
+                + string.Concat(Enumerable.Repeat("press LeftArrow; show; ", 5)) + "press RightArrow; show; "
+                + "press DownArrow; press LeftArrow; wait 2; press RightArrow; wait 2; call Readout.Camera", "BaseCamp");
             string[] s = Screens(output);
+            // Windowed and back to fullscreen, the chosen resolution stays.
+            Assert.Contains("screen=1024x576 fullScreen=True", Lines(output, "Readout Main Camera").Single());
             // In game the language row is hidden and the list starts at the resolution.
             Assert.DoesNotContain("Language", s[1]);
             Assert.Equal("Arrow: [cursorArrow] (-80, 60)", Cursor(s[1]));
@@ -156,7 +161,8 @@ namespace Tests
         {
             string output = GameRun.Run(Boot + "press Escape; call PauseSaveLoad.OpenLoad; "
                 + string.Concat(Enumerable.Repeat("press DownArrow; ", 9)) + "show; press UpArrow; show; press UpArrow; show; "
-                + "call SaveScrollbar.set_value 0.5; show; call SaveScrollbar.set_value 0; show", "BaseCamp");
+                + "call SaveScrollbar.set_value 0.5; show; call SaveScrollbar.set_value 0; show; "
+                + "press DownArrow; press X; call PauseSaveLoad.OpenLoad; show", "BaseCamp");
             string[] s = Screens(output);
             string Window(string screen) => string.Join(",", Lines(screen, "Index:").Select(l => l.Split('"')[1]));
             string Selected(string screen)
@@ -165,8 +171,10 @@ namespace Tests
                 int at = lines.FindIndex(l => l.StartsWith("SelectedFrame"));
                 return lines[at + 1].Split('"')[1];
             }
-            Assert.Equal(new[] { "SLOT 7,SLOT 8", "SLOT 7,SLOT 8", "SLOT 6,SLOT 7", "SLOT 4,SLOT 5", "AUTO SAVE,SLOT 1" }, s.Skip(1).Select(Window));
-            Assert.Equal(new[] { "SLOT 8", "SLOT 7", "SLOT 6", "SLOT 4", "AUTO SAVE" }, s.Skip(1).Select(Selected));
+            Assert.Equal(new[] { "SLOT 7,SLOT 8", "SLOT 7,SLOT 8", "SLOT 6,SLOT 7", "SLOT 4,SLOT 5", "AUTO SAVE,SLOT 1", "AUTO SAVE,SLOT 1" }, s.Skip(1).Select(Window));
+            Assert.Equal(new[] { "SLOT 8", "SLOT 7", "SLOT 6", "SLOT 4", "AUTO SAVE", "AUTO SAVE" }, s.Skip(1).Select(Selected));
+            // Reopened, only the first slot is selected, not also the one chosen before closing.
+            Assert.Single(Lines(s[6], "SelectedFrame"));
         }
 
         [Fact]

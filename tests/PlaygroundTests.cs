@@ -174,6 +174,32 @@ namespace Tests
         }
 
         [Fact]
+        public void ABubblePushedInByTheScreenEdgeHidesAPointerLeftOutsideIt()
+        {
+            // After the shots the camera stands at 4 with size 2, so Atma at 0 is at the left edge.
+            var (_, s) = Play("message Shots; wait 60; message Raya_Talk; wait 100; show; press Space; wait 40; show");
+            Assert.NotNull(Of(s[0], "Pointer"));
+            Assert.Equal("StoryText: \"Hello, Raya.\" (1.67, -0.2)", Of(s[1], "StoryText"));
+            Assert.Null(Of(s[1], "Pointer"));
+        }
+
+        [Fact]
+        public void GuardWithNoWaitTurnsAtOnceAtEachPatrolPoint()
+        {
+            var (_, s) = Play("show; wait 30; show; wait 30; show; wait 30; show");
+            Assert.Equal(new[] { "(5.53, -1.02) flipX <walk>", "(5.92, -1.02) <walk>", "(6.42, -1.02) <walk>", "(6.13, -1.02) flipX <walk>" },
+                s.Select(x => Of(x, "Guard").Substring(15)));
+        }
+
+        [Fact]
+        public void AWalkCalledByAnEventEndsIdle()
+        {
+            var (output, s) = Play("call Atma.playerMoveTo 1; wait 90; show");
+            Assert.Equal("Atma: [atma] (1, -1.02) flipX <idle>", Of(s[0], "Atma"));
+            Assert.DoesNotContain("could not be found", output);
+        }
+
+        [Fact]
         public void SceneCommandsMoveTheCameraThePlayerAndObjects()
         {
             var (output, s) = Play("message Shots; wait 15; show; wait 15; show; wait 15; show; wait 15; show; message Follow; wait 1; show; "

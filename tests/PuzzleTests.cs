@@ -146,10 +146,11 @@ namespace Tests
                 "Game Design", "Programming", "Audio", "Editor", "Localization" };
             string[] last = Regex.Matches(s[4], "Credit\\w+\\(Clone\\): \"([^\"]*)\"").Select(m => m.Groups[1].Value).ToArray();
             Assert.Equal(credits, last);
+            // One line each 2 units of fall (the default step), the one before fading as it comes.
             Assert.Contains("CreditRight(Clone): \"A game by the studio\"", s[0]);
-            Assert.DoesNotContain("Producer", s[0]);
+            Assert.Equal(2, Regex.Matches(s[0], "Credit").Count);
             Assert.Matches("CreditRight\\(Clone\\): \"A game by the studio\" \\(200, 0\\) #[0-9A-F]{6}00", s[2]);
-            Assert.Equal(4, Regex.Matches(s[2], "Credit").Count);
+            Assert.Equal(7, Regex.Matches(s[2], "Credit").Count);
             Assert.Equal(11, Regex.Matches(s[4], @"\(Clone\): ""[^""]*"" \([^)]*\) #[0-9A-F]{6}00\r?$", RegexOptions.Multiline).Count);
         }
     }

@@ -38,14 +38,16 @@ namespace Tests
         {
             string output = GameRun.Run(Boot + "message Rows; wait 60; show; call Readout.Print Erik; call Readout.Print Box; "
                 + "press Space; wait 60; call Readout.Print Box; press Space; wait 20; show; wait 100; call Readout.Print ExpressionBalloon(Clone); "
-                + "wait 60; show", "SheetScene");
+                + "wait 60; show; press Space; wait 60; show", "SheetScene");
             InOrder(output, "Row SpaceSay: Erik:\"Hello from the sheet\"", "Row SpaceSay: Guard:\"Who goes there?\"",
                 "Row Expression: Atma showing Question", "Row Expression: Atma showing Empty", "Row SpaceSay: Atma:\"Back to you\"",
+                // A speaker with no object of that name and a null cell still make a line.
+                "Row SpaceSay: \"Anyone there?\"",
                 "StoryText: \"Hello from the sheet\" (1.5, -0.2)", "Readout Erik: active=True pos=(1.5, -1.02) anim=talk flipX=True",
                 "Readout Box: active=True pos=(1.5, -0.2) color=(0.56, 0.53, 0.2, 1)",
                 "dialog position = (0.00, 0.00, 0.00)", "Readout Box: active=True pos=(0, 0) color=(0.82, 0.82, 0.82, 1)",
                 "ExpressionBalloon(Clone): [question] (0, -0.02)", "State could not be found: sameAsPrevious",
-                "Readout ExpressionBalloon(Clone): active=True pos=(0, 0)", "StoryText: \"Back to you\"");
+                "Readout ExpressionBalloon(Clone): active=True pos=(0, 0)", "StoryText: \"Back to you\"", "StoryText: \"Anyone there?\"");
         }
 
         [Fact]

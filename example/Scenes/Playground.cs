@@ -65,7 +65,8 @@ namespace Example
             var flag = SpriteObj("Flag", r, "flag", -0.5f, 0.5f).gameObject.Add<tk2dSpriteAnimator>();
             var props = SpriteObj("Props", r, "props", 3, 0.5f).gameObject.Add<AnimatorData>();
             props.gameObject.Add<Animator>();
-            NPCController guard = Npc(SpriteObj("Guard", r, "guard", 6, Ground).gameObject, true, 5.5f, 6.5f);
+            // The guard turns at each point with no wait.
+            NPCController guard = Npc(SpriteObj("Guard", r, "guard", 6, Ground).gameObject, true, 5.5f, 6.5f).Set("waitDelay", 0f);
 
             Flowchart fc = Obj("Flowchart", r).Add<Flowchart>();
             fc.localizationId = "Playground";

@@ -133,7 +133,6 @@ namespace Example
                 r.checkPoint1 = Obj("CheckPoint1", root, 0, -10).transform;
                 r.checkPoint2 = Obj("CheckPoint2", root, 0, -25).transform;
                 r.textList = new System.Collections.Generic.List<TextMeshPro> { WorldText("Title", root, "Rebirth", 0, 1) };
-                r.creditTextDeltaY = 4;
                 r.creditTextContainer = Ui("FadingCredits", canvas.transform).transform;
                 r.creditTextLeftPrefab = Credit("CreditLeft", -200);
                 r.creditTextRightPrefab = Credit("CreditRight", 200);

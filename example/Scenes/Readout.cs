@@ -7,8 +7,8 @@ namespace Example
 {
     /// <summary>Host side: on `call Readout.Print NAME` prints what a viewer sees of the named
     /// object that `show` leaves out (activity, animation, facing, colour, effect amounts,
-    /// particles, layout size); `call Readout.Camera` does the same for the main camera. One lives
-    /// among the persistent objects.</summary>
+    /// particles, layout size); `call Readout.Camera` does the same for the main camera and the
+    /// screen it draws to. One lives among the persistent objects.</summary>
     public class Readout : MonoBehaviour
     {
         void Awake() => DontDestroyOnLoad(gameObject);
@@ -44,6 +44,7 @@ namespace Example
             var rect = go.transform as RectTransform;
             var layout = go.GetComponent<LayoutElement>();
             if (layout != null) parts.Add($"preferred=({F(layout.preferredWidth)}, {F(layout.preferredHeight)}) size=({F(rect.sizeDelta.x)}, {F(rect.sizeDelta.y)})");
+            if (go.GetComponent<UnityEngine.Camera>() != null) parts.Add($"screen={Screen.width}x{Screen.height} fullScreen={Screen.fullScreen}");
             var cam = go.GetComponent<DynamicCamera>();
             if (cam != null) parts.Add($"rightOnly={cam.rightOnly} leftOnly={cam.leftOnly}");
             return string.Join(" ", parts);

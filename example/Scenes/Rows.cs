@@ -11,7 +11,7 @@ namespace Example
     {
         /// <summary>The sheet: a key and the cells by column (0 speaker, 1 text, 2 animation
         /// state, 3 set direction, 4 facing left, 6 camera position, 11 expression, 12 expression
-        /// camera position); an empty cell is no cell.</summary>
+        /// camera position); an empty cell is no cell, a null one is kept as null.</summary>
         static readonly string[][] Sheet =
         {
             new[] { "SpaceSay", "Erik", "Hello from the sheet", "talk", "true", "true" },
@@ -19,6 +19,7 @@ namespace Example
             new[] { "Expression", "Atma", "", "", "", "", "", "", "", "", "", "", "Question", "false" },
             new[] { "Expression", "Nobody", "", "", "", "", "", "", "", "", "", "", "Angry" },
             new[] { "SpaceSay", "Atma", "Back to you", "Talk", "yes" },
+            new[] { "SpaceSay", "Stranger", "Anyone there?", "", null },
         };
 
         [Scene("SheetScene")]

@@ -114,7 +114,8 @@ namespace UnityEngine
         };
 
         public static Resolution[] resolutions => (Resolution[])list.Clone();
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
+        /// <summary>In a window it is the desktop's (the largest), as the engine reports it.</summary>
+        public static Resolution currentResolution => fullScreen ? new Resolution { width = width, height = height, refreshRate = 60 } : list[list.Length - 1];
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static bool fullScreen { get; set; } = true;

@@ -47,10 +47,11 @@ namespace com.alvaren.asftu
 			Application.targetFrameRate = 30;
 
 			chooseLanguageScreen.gameObject.SetActive(false);
-			LocalizationManager.SetActiveLanguage(AsftuSaveManager.Instance.mainData.activeLanguage);
-			// The saved language is applied and then cleared, so the language screen appears
-			// unless something sets it again during the yielded frame.
-			AsftuSaveManager.Instance.mainData.activeLanguage = "";
+			string savedLanguage = AsftuSaveManager.Instance.mainData.activeLanguage;
+			LocalizationManager.SetActiveLanguage(savedLanguage);
+			// Applying stores the language it fell back to, so the saved one is put back: the
+			// language screen appears only when none was saved.
+			AsftuSaveManager.Instance.mainData.activeLanguage = savedLanguage;
 
             yield return null;
 
