@@ -165,10 +165,9 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
-            // A required type that is no component is passed over.
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                if (typeof(Component).IsAssignableFrom(req.m_Type0) && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
+                if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             }
             if (type == typeof(RectTransform))
             {
