@@ -6,7 +6,7 @@ using static Tests.GameRun;
 
 namespace Tests
 {
-    /// <summary>The pause menu, settings, save slots, text log and book (issue 7).</summary>
+    /// <summary>The pause menu, settings, save slots, text log and book.</summary>
     public class MenuTests
     {
         const string Boot = "wait 5; press Space; wait 150; ";

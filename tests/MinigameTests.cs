@@ -7,7 +7,7 @@ using static Tests.GameRun;
 
 namespace Tests
 {
-    /// <summary>The minigames (issue 10: Jankenpon, fetch dog, stealth, flappy), each run from the
+    /// <summary>The minigames (Jankenpon, fetch dog, stealth, flappy), each run from the
     /// start with a script.</summary>
     public class MinigameTests
     {

@@ -6,7 +6,7 @@ using static Tests.MinigameTests;
 
 namespace Tests
 {
-    /// <summary>The puzzles and scenes of issue 10: candles, rotating doors, the two eavesdrop
+    /// <summary>The puzzles and scenes: candles, rotating doors, the two eavesdrop
     /// scenes and the rebirth fall. Public steps are called as the scene's wiring would.</summary>
     public class PuzzleTests
     {
