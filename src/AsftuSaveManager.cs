@@ -135,7 +135,7 @@ public class AsftuSaveManager
 
 			try
 			{
-				mainData = (AsftuSaveData)formatter.Deserialize(stream) as AsftuSaveData;
+				mainData = (AsftuSaveData)formatter.Deserialize(stream);
 			}
 			catch
 			{

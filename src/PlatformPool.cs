@@ -27,7 +27,7 @@ public class PlatformPool : MonoBehaviour {
         GC = GetComponent<DoodleJumpManager>();
         columns = new GameObject[columnPoolSize];
         for (int i = 0; i < columnPoolSize; i++) {
-            columns[i] = (GameObject)Instantiate(columnPrefab, objectPoolPosition, Quaternion.identity, transform);
+            columns[i] = Instantiate(columnPrefab, objectPoolPosition, Quaternion.identity, transform);
         }
 
     }

@@ -241,7 +241,7 @@ public class WeatherManager : MonoBehaviour {
     /// LateUpdate reads the camera after every Update of this frame.
     /// </summary>
     private void LateUpdate() {
-        Vector2 pos = (Vector2) Camera.main.transform.position;
+        Vector2 pos = Camera.main.transform.position;
 
         if (GetWeatherLevel() == 2) {
             if(showRainFlash) {

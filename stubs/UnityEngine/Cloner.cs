@@ -54,7 +54,7 @@ namespace UnityEngine
                     if (pair.Value is Component c) Engine.ComponentAdded(c);
                 }
             });
-            return original is GameObject ? (Object)clone : (Object)map[original];
+            return original is GameObject ? clone : (Object)map[original];
         }
 
         static GameObject CloneTree(GameObject source, Dictionary<object, object> map)
