@@ -94,8 +94,7 @@ public class NotificationManager : MonoBehaviour
     {
         if (queue.Count > 0)
         {
-            NotificationObject notificationObj = queue.Dequeue();
-            ShowNotification(notificationObj);
+            ShowNotification(queue.Dequeue());
         }
     }
 

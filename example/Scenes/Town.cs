@@ -45,8 +45,7 @@ namespace Example
 
             for (int level = 0; level < 3; level++)
             {
-                var set = Cmd<SetWeatherLevel>(flowchart, "Weather" + level);
-                set.Set("level", level).Set("updateImmediately", true);
+                Cmd<SetWeatherLevel>(flowchart, "Weather" + level).Set("level", level).Set("updateImmediately", true);
             }
             Cmd<SetWeatherManager>(flowchart, "WeatherOff").Set("active", false);
             Cmd<SetWeatherManager>(flowchart, "WeatherOn").Set("active", true);

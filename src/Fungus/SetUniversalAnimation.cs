@@ -33,8 +33,7 @@ namespace Fungus
 
         public override string GetSummary()
         {
-            var summary = "";
-            return summary;
+            return "";
             
         }
     }

@@ -234,8 +234,7 @@ namespace com.alvaren.asftu
             // here.
             if (setting.moveToObjectName != "")
             {
-                var startPosition = GameObject.Find(setting.moveToObjectName).transform;
-                newPos = startPosition.position;
+                newPos = GameObject.Find(setting.moveToObjectName).transform.position;
             }
             else
             {
