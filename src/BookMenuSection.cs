@@ -32,14 +32,14 @@ public class BookMenuSection : MonoBehaviour
 
     protected virtual void InitOverride() { }
 
-    public void Open(BookMenuUI pauseMenu)
+    public void Open(BookMenuUI bookMenu)
     {
-        this.bookMenu = pauseMenu;
+        this.bookMenu = bookMenu;
         Init();
 
         gameObject.SetActive(true);
         // Clears bottom button legends before OpenOverride, so sections add their own.
-        pauseMenu.HideBottomButtonLegends();
+        bookMenu.HideBottomButtonLegends();
 
         OpenOverride();
 

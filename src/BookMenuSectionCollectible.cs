@@ -179,19 +179,19 @@ public class BookMenuSectionCollectible : BookMenuSection
         }
     }
 
-    private void MoveX(int val)
+    private void MoveX(int step)
     {
-        int valTemp = currentX + val;
+        int newX = currentX + step;
 
         // Moving past the last column goes to the next page's first column if there is one;
         // otherwise the cursor stays.
-        if (valTemp >= column)
+        if (newX >= column)
         {
             if (currentPage < itemObjectPages.Count - 1)
             {
-                valTemp = 0;
+                newX = 0;
                 ChangePage(currentPage + 1);
-                if (GetItemObjectIndex(valTemp, currentY, currentPage) >= itemObjects.Count)
+                if (GetItemObjectIndex(newX, currentY, currentPage) >= itemObjects.Count)
                 {
                     // When the same row is past the end on the new page, the cursor moves up to
                     // the last row that exists.
@@ -200,49 +200,49 @@ public class BookMenuSectionCollectible : BookMenuSection
             }
             else
             {
-                valTemp = currentX;
+                newX = currentX;
             }
         }
-        else if (valTemp < 0)
+        else if (newX < 0)
         {
             if (currentPage > 0)
             {
                 // 4 is the last column index, so it must change if column changes.
-                valTemp = 4;
+                newX = 4;
                 ChangePage(currentPage - 1);
             }
             else
             {
-                valTemp = 0;
+                newX = 0;
             }
         }
 
         // Target cells beyond the last item are refused, so the cursor keeps its column.
-        if (GetItemObjectIndex(valTemp, currentY, currentPage) >= itemObjects.Count)
+        if (GetItemObjectIndex(newX, currentY, currentPage) >= itemObjects.Count)
         {
-            valTemp = currentX;
+            newX = currentX;
         }
-        currentX = valTemp;
+        currentX = newX;
         SelectItem(GetItemObjectIndex(currentX, currentY, currentPage));
     }
 
-    private void MoveY(int val)
+    private void MoveY(int step)
     {
         // Row is kept at 0 or more; upper bound 998.
-        int valTemp = Mathf.Clamp(currentY + val, 0, row - 1);
+        int newY = Mathf.Clamp(currentY + step, 0, row - 1);
 
-        if (GetItemObjectIndex(currentX, valTemp, currentPage) >= itemObjects.Count)
+        if (GetItemObjectIndex(currentX, newY, currentPage) >= itemObjects.Count)
         {
             // Moving down past the end goes to the last row, and the column jumps to the last item
             // when the row changes.
-            valTemp = Mathf.FloorToInt((itemObjects.Count - 1 - ((itemObjectPages.Count -1)* maxItemPerPage)) / (float)column);
-            if (currentY != valTemp)
+            newY = Mathf.FloorToInt((itemObjects.Count - 1 - ((itemObjectPages.Count -1)* maxItemPerPage)) / (float)column);
+            if (currentY != newY)
             {
                 currentX = (itemObjects.Count - 1) % column;
             }
         }
 
-        currentY = valTemp;
+        currentY = newY;
         SelectItem(GetItemObjectIndex(currentX, currentY, currentPage));
     }
 

@@ -29,9 +29,9 @@ public class BookMenuSectionStory : BookMenuSection
         {
             // Copy the loop index so each click handler keeps its own page number instead of the
             // final value of i.
-            int x = i;
+            int page = i;
             var bullet = Instantiate(bulletPrefab, bulletContainer).GetComponent<Image>();
-            bullet.GetComponent<Button>().onClick.AddListener(() => SelectPage(x));
+            bullet.GetComponent<Button>().onClick.AddListener(() => SelectPage(page));
             bulletList[i] = bullet;
         }
 

@@ -124,11 +124,11 @@ public class DialogBox : SayDialog
     
     private void ClampPositionRight()
     {
-        Vector3 topRight = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width - MIN_DISTANCE_FROM_EDGE, 0, 0));
+        Vector3 rightLimit = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width - MIN_DISTANCE_FROM_EDGE, 0, 0));
         Vector3 extender = dialogPanel.TransformPoint(expander.rect.max);
 
         // A negative value means the right edge overruns the margin by that many units.
-        float distance = topRight.x - extender.x;
+        float distance = rightLimit.x - extender.x;
 
         if (distance < 0)
         {
@@ -140,10 +140,10 @@ public class DialogBox : SayDialog
     
     private void ClampPositionLeft()
     {
-        Vector3 topRight = Camera.main.ScreenToWorldPoint(new Vector3(MIN_DISTANCE_FROM_EDGE, 0, 0));
+        Vector3 leftLimit = Camera.main.ScreenToWorldPoint(new Vector3(MIN_DISTANCE_FROM_EDGE, 0, 0));
         Vector3 extender = dialogPanel.TransformPoint(expander.rect.min);
 
-        float distance = extender.x - topRight.x;
+        float distance = extender.x - leftLimit.x;
 
         if (distance < 0)
         {

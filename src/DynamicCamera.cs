@@ -111,13 +111,13 @@ public class DynamicCamera : MonoBehaviour
         Vector3 followPos = player.transform.position;
 
         // Measured from Camera.main rather than from this transform.
-        Vector2 transitionDistance = Camera.main.transform.position - followPos;
+        Vector2 distanceFromTarget = Camera.main.transform.position - followPos;
 
         // Dead zone: within 0.3 units the camera holds still and its velocity is cleared, so the
         // next chase starts from rest.
-        if (Mathf.Abs(transitionDistance.x) > 0.3f)
+        if (Mathf.Abs(distanceFromTarget.x) > 0.3f)
         {
-            if (transitionDistance.x > 0)
+            if (distanceFromTarget.x > 0)
             {
                 // Aims 0.3 units toward the camera's side. Example: camera at 5 and player at 4
                 // give a target of 4.3, so it stops at the dead-zone edge.
@@ -128,11 +128,9 @@ public class DynamicCamera : MonoBehaviour
                 offsetX = -0.3f;
             }
 
-            Vector3 raw = new Vector3(followPos.x + offsetX, transform.position.y, -10f);
+            Vector3 targetPos = new Vector3(followPos.x + offsetX, transform.position.y, -10f);
 
-            Vector3 finalPos =Vector3.SmoothDamp(transform.position, raw, ref cameraVelocity, 0.2f, 10f, Time.deltaTime);
-
-            transform.position = finalPos;
+            transform.position = Vector3.SmoothDamp(transform.position, targetPos, ref cameraVelocity, 0.2f, 10f, Time.deltaTime);
         }
         else
         {
@@ -163,8 +161,7 @@ public class DynamicCamera : MonoBehaviour
     {
         float valueInPixels = (Screen.height / (Camera.main.orthographicSize * 2)) * unityUnits;
         valueInPixels = Mathf.Round(valueInPixels);
-        float roundedUnityUnits = valueInPixels / (Screen.height / Camera.main.orthographicSize);
-        return roundedUnityUnits;
+        return valueInPixels / (Screen.height / Camera.main.orthographicSize);
     }
 
     /// <summary>

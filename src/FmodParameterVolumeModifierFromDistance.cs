@@ -14,18 +14,18 @@ public class FmodParameterVolumeModifierFromDistance : MonoBehaviour {
 
     public float GetVolumeModifier()
     {
-        float nearness = Mathf.Abs(this.transform.position.x - com.alvaren.asftu.PlayerController.instance.transform.position.x);
-        nearness -= lowDistance;
+        float distance = Mathf.Abs(this.transform.position.x - com.alvaren.asftu.PlayerController.instance.transform.position.x);
+        distance -= lowDistance;
         // With low 2 and high 10, a distance of 7 gives (7-2)/10 = 0.5. A distance at or below low
         // gives 0. A highDistance of 0 makes the division invalid.
-        nearness = Mathf.Clamp(nearness / highDistance, 0, 1);
+        distance = Mathf.Clamp(distance / highDistance, 0, 1);
         if(setting==FmodSettingParameterVolumeFromDistanceSetting.nearestStronger)
         {
-            return 1 - nearness;
+            return 1 - distance;
         }
         else
         {
-            return nearness;
+            return distance;
         }
     }
 }

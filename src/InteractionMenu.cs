@@ -101,24 +101,24 @@ public class InteractionMenu : MonoBehaviour {
         FMODSounds.Instance.PlaySFX(soundOpen, 0);
     }
 
-    void AddInteractionOption(InteractionOptionType val)
+    void AddInteractionOption(InteractionOptionType optionType)
     {
-        if (val == InteractionOptionType.Item)
+        if (optionType == InteractionOptionType.Item)
         {
             // One option per held item, including duplicates; each needs an asset under the item
             // icon path or the icon lookup fails.
             for (int i = 0; i < AsftuStatic.CurrentSessionData.currentItemList.Count; i++)
             {
                 string itemName = AsftuStatic.CurrentSessionData.currentItemList[i];
-                optionList.Add(new InteractionOption(val, itemName, Resources.Load<InteractionItemObject>(InteractionOption.RESOURCE_PATH_ITEM_ICON + itemName).icon));
+                optionList.Add(new InteractionOption(optionType, itemName, Resources.Load<InteractionItemObject>(InteractionOption.RESOURCE_PATH_ITEM_ICON + itemName).icon));
             }
         }
         else
         {
-            string name = val.ToString();
+            string name = optionType.ToString();
             // Non-item options load their icon by the enum name, so renaming an enum value needs a
             // matching asset.
-            optionList.Add(new InteractionOption(val, name, Resources.Load<InteractionObject>(InteractionOption.RESOURCE_PATH_ICON + name).icon));
+            optionList.Add(new InteractionOption(optionType, name, Resources.Load<InteractionObject>(InteractionOption.RESOURCE_PATH_ICON + name).icon));
         }
     }
 

@@ -47,7 +47,7 @@ public class LayoutMaxSize : LayoutElement{
 
 				// This flag is true until the first child with a RectTransform is found; that
 				// child sets the bounds, and later ones widen them.
-				bool isAnyChildFound = true;
+				bool noChildFound = true;
 				float topMostPos = 0;
 				float bottomMostPos = 0;
 
@@ -62,7 +62,7 @@ public class LayoutMaxSize : LayoutElement{
 					Vector2 childRectSize = childRect.sizeDelta;
 					Vector2 childRecPivot = childRect.pivot;
 
-					if (isAnyChildFound) {
+					if (noChildFound) {
 						// The top edge is above the pivot by size times (1 - pivot); for example y
 						// 0, height 100, pivot 0.5 gives top 50 and bottom -50.
 						topMostPos = childRectRelativePos.y + childRectSize.y * (1 - childRecPivot.y);
@@ -72,7 +72,7 @@ public class LayoutMaxSize : LayoutElement{
 						bottomMostPos = Mathf.Min (bottomMostPos, childRectRelativePos.y - childRectSize.y * childRecPivot.y);
 					}
 
-					isAnyChildFound = false;
+					noChildFound = false;
 				}
 
 				float contentSize = Mathf.Abs (topMostPos - bottomMostPos);
@@ -80,7 +80,7 @@ public class LayoutMaxSize : LayoutElement{
 				// When the content fits below the cap the cap is released, letting the element
 				// shrink to its content. With no RectTransform children there is no extent to
 				// compare, so the current preferred size is kept and the width pass still runs.
-				if (!isAnyChildFound && preferredHeight > contentSize) {
+				if (!noChildFound && preferredHeight > contentSize) {
 					preferredHeight = -1;
 				}
 			}
@@ -95,7 +95,7 @@ public class LayoutMaxSize : LayoutElement{
 			//resize
 			else if (preferredWidth != -1 && transform.childCount > 0) {
 
-				bool isAnyChildFound = true;
+				bool noChildFound = true;
 				float rightMostPos = 0;
 				float leftMostPos = 0;
 
@@ -110,7 +110,7 @@ public class LayoutMaxSize : LayoutElement{
 					Vector2 childRectSize = childRect.sizeDelta;
 					Vector2 childRecPivot = childRect.pivot;
 
-					if (isAnyChildFound) {
+					if (noChildFound) {
 						rightMostPos = childRectRelativePos.x + childRectSize.x * (1 - childRecPivot.x);
 						leftMostPos =  childRectRelativePos.x - childRectSize.x * childRecPivot.x;
 					} else {
@@ -118,10 +118,10 @@ public class LayoutMaxSize : LayoutElement{
 						leftMostPos = Mathf.Min (leftMostPos, childRectRelativePos.x - childRectSize.x * childRecPivot.x);
 					}
 
-					isAnyChildFound = false;
+					noChildFound = false;
 				}
 
-				if (isAnyChildFound) {
+				if (noChildFound) {
 					return;
 				}
 

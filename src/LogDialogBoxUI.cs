@@ -11,11 +11,11 @@ public class LogDialogBoxUI : MonoBehaviour
     public void Show(LogDialogData logDialog)
     {
         // Localize
-        var i = LocalizationManager.GetFungusLocalizedValue(logDialog.scene, logDialog.dID);
+        var localizedText = LocalizationManager.GetFungusLocalizedValue(logDialog.scene, logDialog.dID);
 
         // Split the speaker name, audio name, and dialog text.
         string speakerName, audioName, dialogStr;
-        string[] s = i.Split('#');
+        string[] s = localizedText.Split('#');
         // "Bob#a12#Hi" gives speaker Bob, audio a12 and text Hi; with more than two '#' the whole
         // string is shown as text.
         if (s.Length == 3)
@@ -34,7 +34,7 @@ public class LogDialogBoxUI : MonoBehaviour
         {
             speakerName = "";
             audioName = "";
-            dialogStr = i;
+            dialogStr = localizedText;
         }
 
         if (speakerName == "")
@@ -117,10 +117,8 @@ public class LogDialogBoxUI : MonoBehaviour
         }
         else
         {
-            var name = speakerName;
-
             nameText.gameObject.SetActive(true);
-            nameText.text = name;
+            nameText.text = speakerName;
         }
         dialogText.text = dialogStr;
 

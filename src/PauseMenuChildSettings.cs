@@ -222,10 +222,10 @@ public class PauseMenuChildSettings : PauseMenuChildVerticalList
     /// Steps the language with wraparound. With 3 languages, index 2 + 1 becomes 0 and 0 - 1
     /// becomes 2. This only holds for steps no larger than the language count.
     /// </summary>
-    void ChangeLanguage(int val)
+    void ChangeLanguage(int step)
     {
         int index = LocalizationManager.ActiveLanguageIndex;
-        index += val;
+        index += step;
         if(index >= LocalizationManager.NumberOfLanguage)
         {
             index -= LocalizationManager.NumberOfLanguage;

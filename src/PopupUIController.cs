@@ -83,9 +83,9 @@ public class PopupUIController : MonoBehaviour
         // Every child layout is rebuilt right away so the popup is the right size on the frame it
         // opens.
         LayoutRebuilder.MarkLayoutForRebuild((RectTransform)transform);
-        foreach(var layoutGroup in GetComponentsInChildren<RectTransform>())
+        foreach(var rectTransform in GetComponentsInChildren<RectTransform>())
         {
-            LayoutRebuilder.ForceRebuildLayoutImmediate(layoutGroup);
+            LayoutRebuilder.ForceRebuildLayoutImmediate(rectTransform);
         }
         Canvas.ForceUpdateCanvases();
     }
@@ -145,9 +145,9 @@ public class PopupUIController : MonoBehaviour
     {
         selectedButton = button;
         // Only the x position follows the button; the cursor keeps its height.
-        Vector3 pos2 = cursor.transform.position;
-        pos2.x = button.transform.position.x;
-        cursor.transform.position = pos2;
+        Vector3 pos = cursor.transform.position;
+        pos.x = button.transform.position.x;
+        cursor.transform.position = pos;
     }
 
     void ButtonOnEnter()

@@ -66,8 +66,8 @@ public class RebirthManager : MonoBehaviour
         {
             // Line 0 uses a step of 6 and the other lines use creditTextDeltaY. With start -1 and
             // delta -2, line 0 appears once the character is below -1, and line 3 below -7.
-            float sub = textIndex == 0 ? 6 : creditTextDeltaY;
-            if (atmaFlyAnimator.transform.position.y - 0.3f <= creditTextStartPosY + sub * textIndex)
+            float step = textIndex == 0 ? 6 : creditTextDeltaY;
+            if (atmaFlyAnimator.transform.position.y - 0.3f <= creditTextStartPosY + step * textIndex)
             {
                 // The first and last credit lines (indexes 0 and 10) stay on screen for 3.5 units
                 // of fall; the others use creditTextDeltaDisappearY; a line fades sooner if the
@@ -104,7 +104,6 @@ public class RebirthManager : MonoBehaviour
 
         // Moves the container of fading lines to this object's screen position, so they follow it
         // while they fade.
-        Vector3 pos = Camera.main.WorldToScreenPoint(transform.position);
-        creditTextContainer.transform.position = pos;
+        creditTextContainer.transform.position = Camera.main.WorldToScreenPoint(transform.position);
     }
 }

@@ -36,7 +36,7 @@ public class ResolutionManager
     static List<Resolution> GetScreenResolutions()
 	{
         Resolution[] supportedResArr = Screen.resolutions;
-        List<Resolution> tmpReCorr = new List<Resolution>();
+        List<Resolution> suitableRes = new List<Resolution>();
 
         List<Resolution> checkedRes = new List<Resolution>();
         Resolution resToCheck;
@@ -54,14 +54,14 @@ public class ResolutionManager
 
                 if (CheckSupportedAspectRatio(resToCheck.width, resToCheck.height))
                 {
-                    tmpReCorr.Add(resToCheck);
+                    suitableRes.Add(resToCheck);
                 }
             }
         }
 
-        if(tmpReCorr.Count > 0)
+        if(suitableRes.Count > 0)
         {
-            return tmpReCorr;
+            return suitableRes;
         }
         else
         {

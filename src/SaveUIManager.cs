@@ -21,7 +21,7 @@ public class SaveUIManager : MonoBehaviour
     public bool isActive = false;
     public bool isSaving = false;
     bool isSliding = false;
-    int value;
+    int selectedSlot;
 
     void Awake()
     {
@@ -54,8 +54,8 @@ public class SaveUIManager : MonoBehaviour
     {
         isActive = true;
         // The first slot that can be selected: 1 when saving, 0 when loading.
-        value = isSaving ? 1 : 0;
-        HighlightSlot(value);
+        selectedSlot = isSaving ? 1 : 0;
+        HighlightSlot(selectedSlot);
     }
 
     void Update()
@@ -75,20 +75,20 @@ public class SaveUIManager : MonoBehaviour
 
     void ChangeSlot(bool isDown)
     {
-        value += isDown ? 1 : -1;
+        selectedSlot += isDown ? 1 : -1;
         if (isSaving)
         {
             // When saving the wrap skips slot 0. With 4 slots, down from 3 goes to 1 and up from 1
             // goes to 3.
-            if (value >= slot.Length) value = 1;
-            else if (value <= 0) value = slot.Length - 1;
+            if (selectedSlot >= slot.Length) selectedSlot = 1;
+            else if (selectedSlot <= 0) selectedSlot = slot.Length - 1;
         }
         else
         {
-            if (value >= slot.Length) value = 0;
-            else if (value < 0) value = slot.Length - 1;
+            if (selectedSlot >= slot.Length) selectedSlot = 0;
+            else if (selectedSlot < 0) selectedSlot = slot.Length - 1;
         }
-        HighlightSlot(value);
+        HighlightSlot(selectedSlot);
 
     }
 
@@ -121,7 +121,7 @@ public class SaveUIManager : MonoBehaviour
         // The chapter integer from the flowchart is used as the index into CHAPTER_TITLE.
         string chpDesc = AsftuStatic.CHAPTER_TITLE[GlobalFlowchart.GetFlowchart().GetIntegerVariable("General_Chapter")];
         Fungus.FungusManager.Instance.SaveManager.AddSavePoint(mapName, chpDesc);
-        AsftuSaveManager.Instance.SaveSlot(value);
+        AsftuSaveManager.Instance.SaveSlot(selectedSlot);
         AsftuSaveManager.Instance.SaveMainData();
         HideUI();
     }
@@ -130,7 +130,7 @@ public class SaveUIManager : MonoBehaviour
     {
         // Starts hiding before the load so the slide begins before the slot load runs.
         HideUI();
-        AsftuSaveManager.Instance.LoadSlot(value);
+        AsftuSaveManager.Instance.LoadSlot(selectedSlot);
     }
 
     public void HideUI()

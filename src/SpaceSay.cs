@@ -223,10 +223,10 @@ public class SpaceSay : BaseSpaceSay, SpreadsheetFungusCommandConverter
                 // otherwise _none.
                 if (charPos != null)
                 {
-                    AsftuCharacter characterName = charPos.GetComponent<AsftuCharacter>();
-                    if (characterName != null)
+                    AsftuCharacter character = charPos.GetComponent<AsftuCharacter>();
+                    if (character != null)
                     {
-                        return characterName.characterName.ToString();
+                        return character.characterName.ToString();
                     }
                 }
                 return AsftuCharacterName._none.ToString();

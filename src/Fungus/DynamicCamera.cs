@@ -44,27 +44,27 @@ namespace Fungus
 
             if (targetAxisX)
             {
-                float value = _pos[0].transform.position.x;
+                float min = _pos[0].transform.position.x;
 
-                float max = value;
+                float max = min;
                 for (int i = 1; i < _pos.Count; i++)
                 {
                     Transform item = _pos[i];
                     if (item != null)
                     {
-                        float value2 = item.transform.position.x;
-                        if (value2 < value)
+                        float x = item.transform.position.x;
+                        if (x < min)
                         {
-                            value = value2;
+                            min = x;
                         }
-                        if (value2 > max)
+                        if (x > max)
                         {
-                            max = value2;
+                            max = x;
                         }
                     }
                 }
                 // Centre of the span, e.g. x values 2, 8 and 5 give (2+8)*0.5 = 5.
-                _temp.x = (value + max) * 0.5f;
+                _temp.x = (min + max) * 0.5f;
             }
             else
             {
@@ -74,26 +74,26 @@ namespace Fungus
 
             if (targetAxisY)
             {
-                float value = _pos[0].transform.position.y;
+                float min = _pos[0].transform.position.y;
 
-                float max = value;
+                float max = min;
                 for (int i = 1; i < _pos.Count; i++)
                 {
                     Transform item = _pos[i];
                     if (item != null)
                     {
-                        float value2 = item.transform.position.y;
-                        if (value2 < value)
+                        float y = item.transform.position.y;
+                        if (y < min)
                         {
-                            value = value2;
+                            min = y;
                         }
-                        if (value2 > max)
+                        if (y > max)
                         {
-                            max = value2;
+                            max = y;
                         }
                     }
                 }
-                _temp.y = (value + max) * 0.5f;
+                _temp.y = (min + max) * 0.5f;
             }
             else
             {

@@ -47,8 +47,8 @@ namespace UnityEngine
 
         internal static bool Overlaps(Collider2D a, Collider2D b)
         {
-            Bounds x = a.bounds, y = b.bounds;
-            return x.min.x < y.max.x && x.max.x > y.min.x && x.min.y < y.max.y && x.max.y > y.min.y;
+            Bounds boundsA = a.bounds, boundsB = b.bounds;
+            return boundsA.min.x < boundsB.max.x && boundsA.max.x > boundsB.min.x && boundsA.min.y < boundsB.max.y && boundsA.max.y > boundsB.min.y;
         }
 
         internal static void Step(float dt)

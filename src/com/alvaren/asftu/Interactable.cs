@@ -129,15 +129,15 @@ namespace com.alvaren.asftu
         /// <summary>
         /// moveScene falls to default and does nothing here.
         /// </summary>
-        private void checkInteract(Interaction.InteractEffect typeInteract, int num)
+        private void checkInteract(Interaction.InteractEffect typeInteract, int index)
         {
             switch (typeInteract)
             {
                 case Interaction.InteractEffect.Animation:
-                    interactingAnimation(listInteract[num].ObjectAnim, listInteract[num].animState);
+                    interactingAnimation(listInteract[index].ObjectAnim, listInteract[index].animState);
                     break;
                 case Interaction.InteractEffect.CallDialog:
-                    interactingDialog(listInteract[num].fungusMessage);
+                    interactingDialog(listInteract[index].fungusMessage);
                     break;
                 case Interaction.InteractEffect.MoveTo:
                     interactingMove();
