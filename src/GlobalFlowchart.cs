@@ -75,7 +75,7 @@ public class GlobalFlowchart : Fungus.Flowchart {
     public void AddLogDialog(string dialogId,string characterNameId)
     {
         logDialogList.Add(new LogDialogData(dialogId, characterNameId));
-        if (logDialogList.Count > 50)
+        if (logDialogList.Count > AsftuStatic.LOG_DIALOG_LIMIT)
         {
             logDialogList.RemoveAt(0);
         }

@@ -23,11 +23,11 @@ public class PauseMenuChildHistory : PauseMenuChild
     {
         // A fixed pool of 50 boxes; the log must hold no more than 50 lines or Open goes past the
         // pool.
-        logDialogBoxArr = new LogDialogBoxUI[50];
+        logDialogBoxArr = new LogDialogBoxUI[AsftuStatic.LOG_DIALOG_LIMIT];
         GameObject obj;
         LogDialogBoxUI dialogBox;
 
-        for (int i = 0; i < 50; i++)
+        for (int i = 0; i < AsftuStatic.LOG_DIALOG_LIMIT; i++)
         {
             obj = Instantiate(logDialogBoxPrefab, logDialogBoxContainer);
 
@@ -51,7 +51,7 @@ public class PauseMenuChildHistory : PauseMenuChild
             dialogBox.Show(GlobalFlowchart.GetFlowchart().logDialogList[i]);
         }
 
-        for (; i < 50; i++)
+        for (; i < AsftuStatic.LOG_DIALOG_LIMIT; i++)
         {
             dialogBox = logDialogBoxArr[i];
             dialogBox.Hide();

@@ -36,7 +36,7 @@ public class PauseMenuChildSaveLoad : PauseMenuChild
     {
         saveSlotList = new List<PauseMenuChildSaveSlot>();
         PauseMenuChildSaveSlot slot;
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < AsftuSaveManager.MAX_SAVE_SLOT; i++)
         {
             // The lambda captures its own copy so each slot selects its own index, not the final
             // loop value.

@@ -21,7 +21,7 @@ public class SessionData
     {
         // Twelve story slots; slots 3 and 5 start as collected and the others stay false by
         // default.
-        collectedNirmalaStoryList = new bool[12];
+        collectedNirmalaStoryList = new bool[NirmalaStoryManager.NUM_STORY];
         collectedNirmalaStoryList[0] = false;
         collectedNirmalaStoryList[3] = true;
         collectedNirmalaStoryList[5] = true;
