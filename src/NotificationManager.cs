@@ -107,13 +107,10 @@ public class NotificationManager : MonoBehaviour
         state = State.AnimateIn;
     }
 
-    /// <summary>
-    /// Hold time uses the queue constant; DURATION_WAITING_FOR_ANIMATION_OUT is never read.
-    /// </summary>
     private void AnimationInComplete()
     {
         state = State.WaitingAnimationOut;
-        timer = DURATION_WAITING_FOR_QUEUE;
+        timer = DURATION_WAITING_FOR_ANIMATION_OUT;
     }
 
     private void AnimateOut()
